@@ -1,0 +1,178 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Web;
+using System.Web.Security;
+using System.Data;
+using System.Data.SqlClient;
+using System.Data.SqlTypes;
+using System.Security.Cryptography;
+using System.IO;
+
+namespace GpsLocator
+{
+    /// <summary>
+    /// Trida obsahujici pomocne funkce pro zabezpeceni aplikace
+    /// </summary>
+    public class Security
+    {
+        /// <summary>
+        /// Stranka znazornujici nedostatecna prava
+        /// </summary>
+        public const string ACCESS_DENIED_PAGE = "~/AccessDenied.aspx";
+        
+
+        /// <summary>
+        /// Zjisti, zda ma uzivatel pristup k urcite funkcionalite
+        /// </summary>
+        /// <param name="function">Retezec identifikujici funkcionalitu</param>
+        /// <returns>Uzivatel ma pristup</returns>
+        public static bool HasAccess(string function)
+        {
+            bool access = false;
+            if (System.Web.HttpContext.Current.Session["UserRights"] == null)
+            {
+                int uid = 0;
+                HttpCookie aspxCookies = System.Web.HttpContext.Current.Request.Cookies["GpsLocator"];
+                if (aspxCookies == null || aspxCookies.Values["uid"] == null || aspxCookies.Values["uid"] == "")
+                {
+                    System.Web.HttpContext.Current.Response.Redirect("~/Login.aspx");
+                }
+                try
+                {
+                    uid = Convert.ToInt32(DecryptParam(aspxCookies.Values["uid"]));
+
+                    System.Web.HttpContext.Current.Session["UserRights"] = Data.App.UserRights(uid);
+
+                    DataSet ds = GpsLocator.Data.App.UserDetail(uid);
+                    System.Web.HttpContext.Current.Session["UserName"] = ds.Tables[0].Rows[0]["FirstName"].ToString() + " " + ds.Tables[0].Rows[0]["LastName"].ToString();
+                }
+                catch (Exception exc)
+                {
+                    Log.Write(exc);
+                }
+            }
+            try
+            {
+                // Ziska z aktualni session prava aktualniho uzivatele
+                System.Collections.Generic.List<string> uRights = (System.Collections.Generic.List<string>)System.Web.HttpContext.Current.Session["UserRights"];
+
+                // Pokud cokoliv selze, informace o pravech je nedostupna, vse skonci pristupem zakazanym
+                if (uRights != null)
+                {
+                    access = uRights.Contains(function);
+                }
+            }
+            catch (Exception exc) { Log.Write(exc); }
+            return access;
+        }
+
+
+
+        /// <summary>
+        /// Zjisti uzivatelske ID aktualniho uzivatele
+        /// </summary>
+        /// <returns>UID</returns>
+        public static int GetUID()
+        {
+            int uid = 0;
+            HttpCookie aspxCookies = System.Web.HttpContext.Current.Request.Cookies["GpsLocator"];
+            if (aspxCookies == null || aspxCookies.Values["uid"] == null || aspxCookies.Values["uid"] == "")
+            {
+                System.Web.HttpContext.Current.Response.Redirect("~/Login.aspx");
+            }
+            try
+            {
+                uid = Convert.ToInt32(DecryptParam(aspxCookies.Values["uid"]));
+            }
+            catch (Exception exc)
+            {
+                Log.Write(exc);
+            }
+            return uid;
+        }
+
+        /// <summary>
+        /// Metoda používaná na bezpečný přenos přes Query String
+        /// </summary>
+        /// <param name="str">ID uživatele</param>
+        /// <returns>Zašifrované ID použitelné v URl</returns>
+        public static string EncryptParam(string str)
+        {
+            string res = "";
+            string res2 = "";
+
+            try
+            {
+                MemoryStream ms = new MemoryStream();
+                ms.Position = 0;
+                DES des = new DESCryptoServiceProvider();
+                CryptoStream cs = new CryptoStream(ms, des.CreateEncryptor(desKey, desIV), CryptoStreamMode.Write);
+                
+                cs.Write(System.Text.Encoding.Default.GetBytes(str), 0, System.Text.Encoding.Default.GetBytes(str).Length);
+                cs.FlushFinalBlock();
+                ms.Position = 0;
+                int i = ms.ReadByte();
+
+                while (i > -1)  //Pop items from the stream until stream is empty
+                {
+                    res2 = i.ToString("x2");
+                    res = res + res2;
+                    i = ms.ReadByte();
+                }
+
+                cs.Close();
+            }
+            catch (Exception exc) { Log.Write(exc); }
+            return res;
+        }
+
+        /// <summary>
+        /// Desifruje ID uzivatele
+        /// </summary>
+        /// <param name="str">Sifrovane ID, ziskane z URL nebo cookie</param>
+        /// <returns></returns>
+        public static string DecryptParam(string str)
+        {
+            string res = "-1";
+
+            try
+            {
+                MemoryStream ms = new MemoryStream();
+                ms.Position = 0;
+
+                string tb;
+                int bytecount;
+
+                byte[] scrz = new byte[1024];
+
+                for (bytecount = 0; bytecount < str.Length; bytecount += 2)
+                {
+                    tb = str.Substring(bytecount, 2);
+                    scrz[bytecount / 2] = Convert.ToByte(tb, 16);
+                }
+
+                ms.Position = 0;
+                DES des = new DESCryptoServiceProvider();
+                CryptoStream cs = new CryptoStream(ms, des.CreateDecryptor(desKey, desIV), CryptoStreamMode.Write);
+
+                cs.Write(scrz, 0, bytecount / 2);
+                cs.FlushFinalBlock();
+                cs.Close();
+                
+                res = System.Text.Encoding.Default.GetString(ms.ToArray());
+            }
+            catch (Exception exc)
+            {
+                Log.Write(exc);
+            }
+
+            return res;
+
+        }
+
+        static byte[] desKey = { 1, 2, 3, 4, 5, 6, 7, 8 };
+        static byte[] desIV = { 8, 7, 6, 5, 4, 3, 2, 1 };
+    }
+}

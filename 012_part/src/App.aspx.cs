@@ -1,0 +1,25 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using GpsLocator;
+
+public partial class App_Default : System.Web.UI.Page
+{
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        if (!GpsLocator.Security.HasAccess("Admin.App"))
+        {
+            Response.Redirect("~/AccessDenied.aspx");
+        }
+        ((App_Page)this.Page.Master).Section = "Admin";
+    }
+
+    protected void lbtnDelete_Click(object sender, EventArgs e)
+    {
+        GpsConections.DeletePositions();
+    }
+}
