@@ -44,6 +44,7 @@ namespace GpsLocator
                     uid = Convert.ToInt32(DecryptParam(aspxCookies.Values["uid"]));
 
                     System.Web.HttpContext.Current.Session["UserRights"] = Data.App.UserRights(uid);
+                    System.Web.HttpContext.Current.Session["UserID"] = uid;
 
                     DataSet ds = GpsLocator.Data.App.UserDetail(uid);
                     System.Web.HttpContext.Current.Session["UserName"] = ds.Tables[0].Rows[0]["FirstName"].ToString() + " " + ds.Tables[0].Rows[0]["LastName"].ToString();

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" CodeFile="Default.aspx.cs" Inherits="_Default" %>
