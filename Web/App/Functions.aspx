@@ -4,7 +4,7 @@
   <asp:GridView ID="gvMain" runat="server" AutoGenerateColumns="false" AllowPaging="true" PageSize="10" OnPageIndexChanging="dg_PageIndexChanging">
     <Columns>
       <asp:TemplateField HeaderText="#"><ItemTemplate><%# x++ %></ItemTemplate></asp:TemplateField>
-      <asp:HyperLinkField DataNavigateUrlFields="FunctionID" DataNavigateUrlFormatString="Function.aspx?ID={0}" DataTextField="FunctionID" HeaderText="Funkce" />
+      <asp:TemplateField HeaderText="Funkce"><ItemTemplate><a href="Function.aspx?ID=<%# HttpUtility.UrlEncode((string)Eval("FunctionID")) %>"><%# HttpUtility.HtmlEncode((string)Eval("FunctionID")) %></a></ItemTemplate></asp:TemplateField>
       <asp:BoundField DataField="Section" HeaderText="Sekce" />
       <asp:BoundField DataField="Description" HeaderText="Popis" />
       <asp:BoundField DataField="Name" HeaderText="Odkaz" />

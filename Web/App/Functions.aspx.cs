@@ -24,7 +24,11 @@ public partial class App_Functions : System.Web.UI.Page
         ((App_Page)this.Page.Master).Section = "Admin";
 
         // --- SEARCH EXECUTION ---
+        this.Cmd_Search();
+    }
 
+    private void Cmd_Search()
+    {
         DataSet ds = GpsLocator.Data.App.Functions();
 
         rowCount = ds.Tables[0].Rows.Count;
@@ -38,6 +42,7 @@ public partial class App_Functions : System.Web.UI.Page
     {
         this.gvMain.PageIndex = e.NewPageIndex;
         e.Cancel = true;
+        this.Cmd_Search();
     }
 
     protected void btnNewFunction_Click(object sender, EventArgs e)

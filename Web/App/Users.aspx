@@ -10,8 +10,8 @@
       <asp:BoundField DataField="FirstName" HeaderText="Jméno" />
       <asp:BoundField DataField="LastName" HeaderText="Příjmení" />
       <asp:BoundField DataField="Email" HeaderText="E-mail" />
-      <asp:HyperLinkField DataNavigateUrlFields="UserID" DataNavigateUrlFormatString="UserEdit.aspx?id={0}" Text="upravit" />
-      <asp:HyperLinkField DataNavigateUrlFields="UserID" DataNavigateUrlFormatString="UserEdit.aspx?id={0}&amp;action=delete" Text="smazat" />
+      <asp:TemplateField><ItemTemplate><a href="UserEdit.aspx?id=<%# Eval("UserID") %>">upravit</a>
+        <a href="UserEdit.aspx?id=<%# Eval("UserID") %>&amp;action=delete">smazat</a></ItemTemplate></asp:TemplateField>
     </Columns>
   </asp:GridView>
   <p>Záznamů: <%= rowCount %></p>

@@ -85,8 +85,8 @@ namespace GpsTracker.Tests
         [Fact]
         public void SavedCoordinatesAreTheActualPositionAndPartOfTheTrace()
         {
-            WebService.Service1 service = new WebService.Service1();
-            service.SaveCoordinates("49.1 16.6", DateTime.Now.AddYears(1), 77, 0);
+            GpsConections.DeletePositions();
+            new WebService.Service1().SaveCoordinates("49.1 16.6", DateTime.Now, 77, 0);
 
             Assert.Equal("49.1 16.6", GpsConections.ActualPosition().Rows[0]["Position"]);
             DataTable trace = GpsConections.GetTrace(77, 0);
