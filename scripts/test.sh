@@ -5,11 +5,18 @@ cd "$(dirname "$0")/.."
 dotnet build GpsTracker.slnx -nologo -v q || exit 1
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 mkdir -p .run
+# The client's tests show its forms on a display of their own.
+Xvfb :91 -screen 0 1024x768x24 -nolisten tcp >.run/xvfb.log 2>&1 &
+xvfb=$!
+export DISPLAY=:91
+trap 'kill $xvfb 2>/dev/null; bash scripts/portal.sh stop' EXIT
 bash scripts/portal.sh start || exit 1
-trap 'bash scripts/portal.sh stop' EXIT
-mono "$runner" tests/GpsTracker.Tests/bin/Debug/net48/GpsTracker.Tests.dll -xml .run/results.xml
+# Each test assembly runs in an application domain of its own.
+mono "$runner" "$PWD/tests/GpsTracker.Tests/bin/Debug/net48/GpsTracker.Tests.dll" \
+  "$PWD/tests/GpsTracker.Client.Tests/bin/Debug/net48/GpsTracker.Client.Tests.dll" -xml .run/results.xml
 status=$?
-total=$(grep -o 'total="[0-9]*"' .run/results.xml | head -1 | grep -o '[0-9]*')
-failed=$(grep -o 'failed="[0-9]*"' .run/results.xml | head -1 | grep -o '[0-9]*')
+count() { grep -o '<assembly [^>]*' .run/results.xml | sed -n "s/.* $1=\"\([0-9]*\)\".*/\1/p" | awk '{s+=$1} END {print s+0}'; }
+total=$(count total)
+failed=$(count failed)
 echo "$(( ${total:-0} - ${failed:-0} )) passed, ${failed:-0} failed"
 exit $status

@@ -159,6 +159,7 @@ namespace gps2
 			base.Name = "GPSmonitor";
 			Text = "GPSmonitor";
 			base.Load += new System.EventHandler(GPSmonitor_Load);
+			base.Closed += new System.EventHandler(GPSmonitor_Closed);
 			base.ResumeLayout(false);
 		}
 

@@ -18,10 +18,22 @@ namespace gps2.cz.lornenor.gps
 	[WebServiceBinding(Name = "Service1Soap", Namespace = "http://tempuri.org/")]
 	public class Service1 : SoapHttpClientProtocol
 	{
+		/// <summary>
+		/// The setting GpsServiceUrl, read before the first client is made: under Mono, making a SOAP
+		/// client hands the configuration over to System.Web, which no longer sees the program's
+		/// settings.
+		/// </summary>
+		private static readonly string ServiceUrl;
+
+		static Service1()
+		{
+			ServiceUrl = System.Configuration.ConfigurationManager.AppSettings["GpsServiceUrl"];
+		}
+
 		public Service1()
 		{
-			// The endpoint is fixed here. Assign Url afterwards to use another server.
-			Url = "https://tracking-server.example/gps.asmx";
+			// The endpoint comes from the setting GpsServiceUrl. Assign Url afterwards to use another server.
+			Url = ServiceUrl;
 		}
 
 		/// <summary>
@@ -86,14 +98,14 @@ namespace gps2.cz.lornenor.gps
 		}
 
 		[SoapDocumentMethod("http://tempuri.org/AddRoad", RequestNamespace = "http://tempuri.org/", ResponseNamespace = "http://tempuri.org/", Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
-		public void AddRoad(int userID, string destynation)
+		public void AddRoad(int userID, string destination)
 		{
-			Invoke("AddRoad", new object[2] { userID, destynation });
+			Invoke("AddRoad", new object[2] { userID, destination });
 		}
 
-		public IAsyncResult BeginAddRoad(int userID, string destynation, AsyncCallback callback, object asyncState)
+		public IAsyncResult BeginAddRoad(int userID, string destination, AsyncCallback callback, object asyncState)
 		{
-			return BeginInvoke("AddRoad", new object[2] { userID, destynation }, callback, asyncState);
+			return BeginInvoke("AddRoad", new object[2] { userID, destination }, callback, asyncState);
 		}
 
 		public void EndAddRoad(IAsyncResult asyncResult)
