@@ -9,8 +9,9 @@ mkdir -p .run
 Xvfb :91 -screen 0 1024x768x24 -nolisten tcp >.run/xvfb.log 2>&1 &
 xvfb=$!
 export DISPLAY=:91
-trap 'kill $xvfb 2>/dev/null; bash scripts/portal.sh stop' EXIT
+trap 'kill $xvfb 2>/dev/null; bash scripts/examples.sh stop; bash scripts/portal.sh stop' EXIT
 bash scripts/portal.sh start || exit 1
+bash scripts/examples.sh start || exit 1
 # Each test assembly runs in an application domain of its own.
 mono "$runner" "$PWD/tests/GpsTracker.Tests/bin/Debug/net48/GpsTracker.Tests.dll" \
   "$PWD/tests/GpsTracker.Client.Tests/bin/Debug/net48/GpsTracker.Client.Tests.dll" -xml .run/results.xml
