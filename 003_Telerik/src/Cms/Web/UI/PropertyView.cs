@@ -10,16 +10,11 @@ using System.Drawing.Design;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using Telerik.Cms.Web.Resources;
 using Telerik.Cms.Web.UI.Resources;
-using Telerik.Framework;
 using Telerik.Framework.Configuration;
 using Telerik.Framework.Web.Design;
 using Telerik.Utilities;
 using Telerik.Utilities.Reflection;
-using Telerik.Utilities.Web;
-using Telerik.Utilities.Web.RadControls;
-using Telerik.Utilities.Web.UI.RadControls;
 using Telerik.Web.UI;
 
 #endregion
