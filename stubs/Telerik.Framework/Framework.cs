@@ -21,10 +21,37 @@ namespace Telerik.Framework.Web
             HttpContext context = HttpContext.Current;
             if (!string.IsNullOrEmpty(path) && context != null && File.Exists(context.Server.MapPath(path)))
             {
-                TemplateControl owner = context.Handler as TemplateControl ?? new UserControl();
-                return owner.LoadTemplate(path);
+                Page page = context.Handler as Page;
+                return new LoadedTemplate((page ?? (TemplateControl)new UserControl()).LoadTemplate(path), page);
             }
             return new T();
+        }
+
+        /// <summary>
+        /// An .ascx template whose controls exist as soon as it is instantiated, as its callers
+        /// expect: Mono builds them only when the template joins the page.
+        /// </summary>
+        private sealed class LoadedTemplate : ITemplate
+        {
+            private readonly ITemplate template;
+            private readonly Page page;
+
+            public LoadedTemplate(ITemplate template, Page page)
+            {
+                this.template = template;
+                this.page = page;
+            }
+
+            public void InstantiateIn(Control container)
+            {
+                int first = container.Controls.Count;
+                template.InstantiateIn(container);
+                for (int i = first; i < container.Controls.Count; i++)
+                {
+                    UserControl control = container.Controls[i] as UserControl;
+                    if (control != null) control.InitializeAsUserControl(page);
+                }
+            }
         }
     }
 }

@@ -130,7 +130,7 @@ namespace Telerik.Cms.Web.UI
                     // is reached. The result is null if even the page lacks it.
                     current = current.NamingContainer;
                     if (current == null)
-                        throw new HttpException(Telerik.Cms.Web.UI.Resources.Messages.NoNamingContainer);
+                        throw new HttpException(string.Format(Telerik.Cms.Web.UI.Resources.Messages.NoNamingContainer, control.ID));
                     child = current.FindControl(controlID);
 
                     if (child != null || current == control.Page)

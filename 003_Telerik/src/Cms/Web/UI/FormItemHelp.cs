@@ -104,7 +104,7 @@ namespace Telerik.Cms.Web.UI
 			if (!Page.ClientScript.IsStartupScriptRegistered("FormItemHelp_ClientScript"))
 			{
 				// The string carries its own script tags, so this overload adds none.
-				Page.ClientScript.RegisterStartupScript(this.GetType(), "FormItemHelp_ClientScript", "<script type=\"text/javascript\" src=\"" + Context.Request.ApplicationPath + "/RadControls/UtilControls/telerik_help.js\"></script>");
+				Page.ClientScript.RegisterStartupScript(this.GetType(), "FormItemHelp_ClientScript", "<script type=\"text/javascript\" src=\"" + ResolveUrl("~/RadControls/UtilControls/telerik_help.js") + "\"></script>");
 			}
 		}
 

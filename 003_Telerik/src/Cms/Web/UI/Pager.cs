@@ -127,8 +127,8 @@ namespace Telerik.Cms.Web.UI
         {
             get
             {
-                // The field defaults to 0, so the public value is 1-based. SaveControlState and
-                // SetDataSource still see the raw 0.
+                // The field defaults to 0, so the public value is 1-based. SaveControlState still
+                // sees the raw 0 until SetDataSource has read this property.
                 if (this.selectedPage == 0)
                 {
                     this.selectedPage = 1;
@@ -382,11 +382,13 @@ namespace Telerik.Cms.Web.UI
 
             int currentPageSize = this.PagesRange;
             int currentPage = 0;
+            // A page that was never set is page 1: the getter stores that in the field, which the
+            // window below and both ItemDataBound handlers read.
+            this.selectedPage = this.SelectedPage;
 
             // Picks the first page of the visible window. With PagesRange 10 and PageCount 50:
             // SelectedPage 3 gives 1, SelectedPage 20 gives 20 - (5 - 1) = 16, and SelectedPage 48
-            // gives 50 - 10 + 1 = 41. This reads the raw field, so a page that was never set
-            // counts as 0 here rather than 1.
+            // gives 50 - 10 + 1 = 41.
             if (selectedPage < currentPageSize / 2)
             {
                 currentPage = 1;
@@ -496,14 +498,12 @@ namespace Telerik.Cms.Web.UI
         {
             get
             {
-                // Reads the layoutTemplate field, not the LayoutTemplate property. The template
-                // must therefore be assigned, or the property getter must have run, before the
-                // first access. This holds in CreateChildControls because it reaches Container
-                // only after the property checks.
+                // Reads the LayoutTemplate property, which loads the template from
+                // LayoutTemplatePath when none was assigned.
                 if (this.container == null)
                 {
                     this.container = new PagerContainer(this);
-                    this.layoutTemplate.InstantiateIn(this.container);
+                    this.LayoutTemplate.InstantiateIn(this.container);
                 }
 
                 return this.container;

@@ -1,0 +1,2 @@
+// Linked into the head by JsFileLink.
+var exampleScriptLoaded = true;

@@ -1,0 +1,3 @@
+<%@ Control Language="C#" %>
+<strong><asp:Literal ID="messageText" runat="server" /></strong>
+<asp:PlaceHolder ID="controlsHolder" runat="server" />
