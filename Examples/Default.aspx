@@ -6,6 +6,9 @@
   <h1>Control library examples</h1>
   <ul>
     <li><a href="DateTimePicker.aspx">RalriTix DateTimePicker (017)</a></li>
+    <li><a href="Controls.aspx">Controls of library 003</a></li>
+    <li><a href="Designer.aspx">PropertyView and SpamProtectorControlDesigner (003)</a></li>
+    <li><a href="Spam.aspx">SpamProtector (003)</a></li>
   </ul>
 </body>
 </html>
