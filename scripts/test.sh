@@ -14,7 +14,8 @@ bash scripts/portal.sh start || exit 1
 bash scripts/examples.sh start || exit 1
 # Each test assembly runs in an application domain of its own.
 mono "$runner" "$PWD/tests/GpsTracker.Tests/bin/Debug/net48/GpsTracker.Tests.dll" \
-  "$PWD/tests/GpsTracker.Client.Tests/bin/Debug/net48/GpsTracker.Client.Tests.dll" -xml .run/results.xml
+  "$PWD/tests/GpsTracker.Client.Tests/bin/Debug/net48/GpsTracker.Client.Tests.dll" \
+  "$PWD/tests/GpsTracker.Library.Tests/bin/Debug/net48/GpsTracker.Library.Tests.dll" -xml .run/results.xml
 status=$?
 count() { grep -o '<assembly [^>]*' .run/results.xml | sed -n "s/.* $1=\"\([0-9]*\)\".*/\1/p" | awk '{s+=$1} END {print s+0}'; }
 total=$(count total)

@@ -7,7 +7,7 @@ using System.ComponentModel;
 using System.Configuration;
 using System.IO;
 using System.Web;
-using System.Web.Compilation;
+using System.Reflection;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -188,11 +188,17 @@ namespace Telerik.Utilities
 {
     public static class TypeResolutionService
     {
-        /// <summary>The named type, from the application's assemblies (App_Code and bin included) when hosted.</summary>
+        /// <summary>The named type: assembly-qualified, or from any assembly loaded (App_Code and bin included).</summary>
         public static Type ResolveType(string name, bool throwOnError, bool ignoreCase)
         {
-            if (HttpContext.Current != null) return BuildManager.GetType(name, throwOnError, ignoreCase);
-            return Type.GetType(name, throwOnError, ignoreCase);
+            Type type = Type.GetType(name, false, ignoreCase);
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (type != null) break;
+                type = assembly.GetType(name, false, ignoreCase);
+            }
+            if (type == null && throwOnError) throw new TypeLoadException("Could not find the type " + name + ".");
+            return type;
         }
     }
 }

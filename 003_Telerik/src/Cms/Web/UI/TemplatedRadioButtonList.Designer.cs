@@ -78,6 +78,9 @@ namespace Telerik.Cms.Web.UI
                         radioButton.Checked = true;
                     } 
                     radioButton.Name = this.ID;
+                    // Each button posts its index, so the chosen one is found again on postback
+                    // (Mono gives a button without an ID no value of its own).
+                    radioButton.Value = count.ToString();
                     radioButtons.Add(radioButton);
                     this.Controls.Add(radioButton);
 
