@@ -43,6 +43,8 @@ namespace Telerik.Web.UI
         {
             Style["display"] = "none";
             Style["position"] = "absolute";
+            // Its script finds the tip by ClientID, so a tip without an ID of its own renders the generated one.
+            EnsureID();
             base.AddAttributesToRender(writer);
             writer.AddAttribute(HtmlTextWriterAttribute.Class, "RadToolTip");
         }

@@ -83,10 +83,12 @@ namespace GpsTracker.Tests
             Assert.Equal("image/gif", type);
             Assert.Contains("<script type=\"text/javascript\" src=\"/RadControls/UtilControls/telerik_help.js\"></script>", b.Html);
             Assert.Contains("escape\\('([^']+)'\\)", Fetch("/RadControls/UtilControls/telerik_help.js", out type));
+            Assert.Matches("<div id=\"txt_fihName\" class=\"inv\">\\s*The name as written in your ID card.\\s*</div>\\s*</div>", b.Html);
 
             Assert.Contains("<label id=\"lttCity_helpLabel\" for=\"tbCity\">City<a id=\"lttCity_helpLink\"", b.Html);
             Assert.Matches("<div class=\"rtTitle\">\\s*City\\s*</div><div class=\"rtContent\">\\s*The city you live in.", b.Html);
-            Assert.Contains("getElementById('lttCity_helpLink')", b.Html);
+            string tip = Regex.Match(b.Html, "getElementById\\('lttCity_helpLink'\\),tip=document.getElementById\\('([^']+)'\\)").Groups[1].Value;
+            Assert.Contains("<div id=\"" + tip + "\" class=\"RadToolTip\"", b.Html);
             Assert.Contains("addEventListener('click'", b.Html);
         }
 

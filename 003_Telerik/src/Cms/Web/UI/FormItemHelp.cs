@@ -92,6 +92,7 @@ namespace Telerik.Cms.Web.UI
 			output.AddAttribute(fireEvent, "return escape('txt_" + ClientID + "')") ; 
 
 			output.RenderBeginTag(HtmlTextWriterTag.Img);
+			output.RenderEndTag();
 
 			output.AddAttribute(HtmlTextWriterAttribute.Id, "txt_" + ClientID);
 			output.AddAttribute(HtmlTextWriterAttribute.Class, "inv");
