@@ -91,13 +91,14 @@ namespace Telerik.Framework.Web.Design
             if (PropertyChanged != null) PropertyChanged(this, e);
         }
 
-        /// <summary>Writes the value of the editor control (sender) into the component's property of the same name.</summary>
+        /// <summary>Writes the value of the editor control (sender), read by the property's converter, into the component's property of the same name.</summary>
         public virtual void UpdateProperty(object sender, object component)
         {
             ICheckBoxControl checkBox = sender as ICheckBoxControl;
-            object value = checkBox != null ? (object)checkBox.Checked : ((ITextControl)sender).Text;
-            PropertyDescriptor desc;
-            SetProperty(component, TypeDescriptor.GetProperties(component), ((Control)sender).ID, value, out desc);
+            PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(component);
+            PropertyDescriptor desc = properties.Find(((Control)sender).ID, false);
+            object value = checkBox != null ? (object)checkBox.Checked : desc.Converter.ConvertFromInvariantString(((ITextControl)sender).Text);
+            SetProperty(component, properties, desc.Name, value, out desc);
         }
 
         /// <summary>The web editor configured for the property's type (Configuration.ConfigHelper), or null.</summary>

@@ -216,8 +216,11 @@ namespace GpsTracker.Tests
         {
             Browser b = Open("Designer.aspx");
             Assert.Contains("<span class=\"selected\">HyperLink</span>", b.Html);
-            b.Post("btnApply", "pvLink$Text", "Changed link");
+            b.Post("btnApply", "pvLink$Text", "Changed link", "pvLink$ForeColor", "#FF0000", "pvLink$BorderStyle", "3");
             Assert.Contains(">Changed link</a></p>", b.Html);
+            // Mono's colour converter gives #FF0000 the name of the known colour.
+            Assert.Matches("<a id=\"hlDesigned\"[^>]*style=\"border-style:Dashed;color:(#FF0000|Red);", b.Html);
+            Assert.Matches("value=\"(#FF0000|Red)\" name=\"pvLink\\$ForeColor\"", b.Html);
 
             b.PostBack(Regex.Match(b.Html, "__doPostBack\\(&#39;(pvLink\\$[^&]+)&#39;,&#39;&#39;\\)\">Edit</a>").Groups[1].Value);
             Assert.Contains("Font (System.Web.UI.WebControls.FontInfo)", b.Html);
