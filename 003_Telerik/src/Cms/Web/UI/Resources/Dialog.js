@@ -4,8 +4,8 @@ function DialogWindow(id) {
   this.id = id;
   this.element = Common.get(id);
   var dialog = this;
-  if (this.element && this.element.firstChild) {
-    this.element.firstChild.onclick = function () { dialog.Close(); };
+  if (this.element && this.element.firstElementChild) {
+    this.element.firstElementChild.onclick = function () { dialog.Close(); };
   }
 }
 
