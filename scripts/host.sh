@@ -10,7 +10,10 @@ run=$root/.run/$name
 stop() {
   for p in nginx fastcgi; do
     if [ -f "$run/$p.pid" ]; then
-      kill "$(cat "$run/$p.pid")" 2>/dev/null
+      pid=$(cat "$run/$p.pid")
+      kill "$pid" 2>/dev/null
+      # A start right after waits until the ports are free.
+      while kill -0 "$pid" 2>/dev/null; do sleep 0.2; done
       rm -f "$run/$p.pid"
     fi
   done
