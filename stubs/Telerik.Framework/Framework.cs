@@ -10,6 +10,7 @@ using System.Web;
 using System.Reflection;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using Telerik.Utilities.Reflection;
 
 namespace Telerik.Framework.Web
 {
@@ -97,7 +98,7 @@ namespace Telerik.Framework.Web.Design
             ICheckBoxControl checkBox = sender as ICheckBoxControl;
             PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(component);
             PropertyDescriptor desc = properties.Find(((Control)sender).ID, false);
-            object value = checkBox != null ? (object)checkBox.Checked : desc.Converter.ConvertFromInvariantString(((ITextControl)sender).Text);
+            object value = checkBox != null ? (object)checkBox.Checked : ReflectionHelper.GetPropertyValueFromString(desc, ((ITextControl)sender).Text);
             SetProperty(component, properties, desc.Name, value, out desc);
         }
 
@@ -113,8 +114,8 @@ namespace Telerik.Framework.Web.Design
         {
             desc = properties.Find(name, false);
             string text = value as string;
-            if (text != null && desc.PropertyType != typeof(string))
-                value = desc.Converter.ConvertFromInvariantString(text);
+            if (text != null)
+                value = ReflectionHelper.GetPropertyValueFromString(desc, text);
             desc.SetValue(component, value);
         }
     }
