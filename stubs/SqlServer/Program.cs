@@ -449,37 +449,26 @@ namespace SqlServerStandIn
                 for (int i = 0; i < count; i++)
                 {
                     object v = reader.GetValue(i);
-                    bool isNull = v == null || v is DBNull;
+                    if (v == null || v is DBNull)
+                    {
+                        // NULL: the PLP null for text, a zero length for the others.
+                        if (columns[i] == Column.Text) w.Write(ulong.MaxValue);
+                        else w.Write((byte)0);
+                        continue;
+                    }
                     switch (columns[i])
                     {
-                        case Column.Int:
-                            if (isNull) w.Write((byte)0);
-                            else { w.Write((byte)4); w.Write(Convert.ToInt32(v)); }
-                            break;
-                        case Column.BigInt:
-                            if (isNull) w.Write((byte)0);
-                            else { w.Write((byte)8); w.Write(Convert.ToInt64(v)); }
-                            break;
-                        case Column.Bit:
-                            if (isNull) w.Write((byte)0);
-                            else { w.Write((byte)1); w.Write((byte)((bool)v ? 1 : 0)); }
-                            break;
+                        case Column.Int: w.Write((byte)4); w.Write(Convert.ToInt32(v)); break;
+                        case Column.BigInt: w.Write((byte)8); w.Write(Convert.ToInt64(v)); break;
+                        case Column.Bit: w.Write((byte)1); w.Write((byte)((bool)v ? 1 : 0)); break;
                         case Column.DateTime:
-                            if (isNull) w.Write((byte)0);
-                            else
-                            {
-                                DateTime d = (DateTime)v;
-                                w.Write((byte)8);
-                                w.Write((int)(d.Date - new DateTime(1900, 1, 1)).TotalDays);
-                                w.Write((uint)Math.Round(d.TimeOfDay.TotalMilliseconds * 0.3));
-                            }
+                            DateTime d = (DateTime)v;
+                            w.Write((byte)8);
+                            w.Write((int)(d.Date - new DateTime(1900, 1, 1)).TotalDays);
+                            w.Write((uint)Math.Round(d.TimeOfDay.TotalMilliseconds * 0.3));
                             break;
-                        case Column.Float:
-                            if (isNull) w.Write((byte)0);
-                            else { w.Write((byte)8); w.Write(Convert.ToDouble(v)); }
-                            break;
+                        case Column.Float: w.Write((byte)8); w.Write(Convert.ToDouble(v)); break;
                         default:
-                            if (isNull) { w.Write(ulong.MaxValue); break; }
                             string s = v is byte[] b ? Encoding.UTF8.GetString(b) : Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
                             byte[] data = Encoding.Unicode.GetBytes(s);
                             w.Write((ulong)data.Length);
