@@ -16,6 +16,7 @@ public partial class App_UserEdit : System.Web.UI.Page
         lTitle.Text = "Nový uživatel";
 		if(Request.QueryString["id"]!=null)
 		{
+			lTitle.Text = "Úprava uživatele";
 			btnOK.Text = "Uložit";
 		}
 		else
@@ -32,8 +33,9 @@ public partial class App_UserEdit : System.Web.UI.Page
 			ddlTabs.DataValueField = "TabID";
 			ddlTabs.DataBind();
 			
-			if(Request.QueryString["action"] == "delete")
+			if(Request.QueryString["action"] == "delete" && Request.QueryString["token"] == GpsLocator.Security.EncryptParam(Session.SessionID))
 			{
+				if(!GpsLocator.Security.HasAccess("Admin.App")) Response.Redirect("~/AccessDenied.aspx");
 				GpsLocator.Data.App.UserDelete(int.Parse(Request.QueryString["id"]));
 				Response.Redirect("Users.aspx");
 			}
@@ -98,7 +100,7 @@ public partial class App_UserEdit : System.Web.UI.Page
 		user.FirstName = tFirstName.Text.Trim();
 		user.LastName = tLastName.Text.Trim();
 		user.EmailAddr = tEmailAddr.Text.Trim();
-		user.DefaultTabID = 1;
+		user.DefaultTabID = int.Parse(ddlTabs.SelectedValue);
 		user.UserType = "A";
 		user.UID = GpsLocator.Security.GetUID();		
 

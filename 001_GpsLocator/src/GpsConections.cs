@@ -4,8 +4,8 @@ using System.Data.SqlClient;
 using System.Configuration;
 
     /// <summary>
-    /// Position data access. Unlike App, failures here are swallowed without logging. The GpsDb
-    /// lookup sits outside the try, so a missing connection string throws straight to the caller.
+    /// Position data access. Unlike App, failures here are not logged: they reach the caller. The
+    /// GpsDb lookup sits outside the try, so a missing connection string throws straight to it.
     /// </summary>
     public class GpsConections
     {
@@ -34,12 +34,12 @@ using System.Configuration;
             }
             catch (Exception)
             {
-
+                throw;
             }
             finally
             {
-                // If the connection was never created, Close throws on null and the empty catch
-                // absorbs it.
+                // If the connection was never created, Close throws on null and the inner empty
+                // catch absorbs it.
                 try { conectionDb.Close(); }
                 catch { }
             }
@@ -68,7 +68,7 @@ using System.Configuration;
             }
             catch (Exception)
             {
-
+                throw;
             }
             finally
             {
@@ -105,7 +105,7 @@ using System.Configuration;
             }
             catch (Exception)
             {
-
+                throw;
             }
             finally
             {

@@ -43,9 +43,21 @@ namespace gps2
 			tbUser.Enabled = false;
 			tbPass.Enabled = false;
 			lblError.Text = "Ověřuji uživatele";
-			// Blocks the UI until the service answers. A failed call throws here with the text
-			// boxes still disabled.
-			int num = new Service1().CheckLogin(tbUser.Text, tbPass.Text);
+			// Blocks the UI until the service answers. A failed call is logged and the text boxes
+			// are enabled again.
+			int num;
+			try
+			{
+				num = new Service1().CheckLogin(tbUser.Text, tbPass.Text);
+			}
+			catch (Exception ex)
+			{
+				logs.LogToFile(ex.ToString());
+				tbUser.Enabled = true;
+				tbPass.Enabled = true;
+				lblError.Text = "Server není dostupný";
+				return;
+			}
 			// A positive result is the user's ID, stored for sending positions.
 			if (num > 0)
 			{

@@ -51,7 +51,8 @@ namespace gps2
 			lblError.Text = "Nahrávám souřadnice na server ... neukončujte aplikaci";
 			Service1 service = new cz.lornenor.gps.Service1();
 			// Reads the two-line records written by GPSmonitor. The file is left in place, so
-			// uploading again resends every record.
+			// uploading again resends every record; without the file nothing is sent.
+			if (File.Exists("tracker.txt"))
 			using (StreamReader streamReader = new StreamReader("tracker.txt"))
 			{
 				while (!streamReader.EndOfStream)

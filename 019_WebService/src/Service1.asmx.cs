@@ -13,9 +13,11 @@ namespace WebService
     [System.ComponentModel.ToolboxItem(false)]
     public class Service1 : System.Web.Services.WebService
     {
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public void SaveCoordinates(string coordinates, DateTime date, int userID, int roadID)
         {
+            // Only the user whom CheckLogin signed in within this session may write
+            if (!userID.Equals(Session["UserID"])) throw new UnauthorizedAccessException();
             SqlConnection ConexionBD = null;
             try
             {
@@ -38,6 +40,7 @@ namespace WebService
             catch (Exception ex)
             {
                 Log(ex.ToString());
+                throw;
             }
             finally
             {
@@ -52,7 +55,7 @@ namespace WebService
             }
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public int CheckLogin(string name, string pass)
         {
             SqlConnection ConexionBD = null;
@@ -107,12 +110,14 @@ namespace WebService
             {
                 userID = 0;
             }
+            Session["UserID"] = userID;
             return userID;
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public DataTable GetRoads(int userID)
         {
+            if (!userID.Equals(Session["UserID"])) throw new UnauthorizedAccessException();
             SqlConnection ConexionBD = null;
             DataSet ds = new DataSet();
 
@@ -164,9 +169,10 @@ namespace WebService
             return dt;
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public void AddRoad(int userID, string destination)
         {
+            if (!userID.Equals(Session["UserID"])) throw new UnauthorizedAccessException();
             SqlConnection ConexionBD = null;
             try
             {
@@ -187,6 +193,7 @@ namespace WebService
             catch (Exception ex)
             {
                 Log(ex.ToString());
+                throw;
             }
             finally
             {

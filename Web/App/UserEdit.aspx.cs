@@ -23,6 +23,7 @@ public partial class App_UserEdit : System.Web.UI.Page
         lTitle.Text = "Nový uživatel";
         if (Request.QueryString["id"] != null)
         {
+            lTitle.Text = "Úprava uživatele";
             btnOK.Text = "Uložit";
         }
         else
@@ -39,7 +40,8 @@ public partial class App_UserEdit : System.Web.UI.Page
             ddlTabs.DataValueField = "TabID";
             ddlTabs.DataBind();
 
-            if (Request.QueryString["action"] == "delete")
+            // Smaze jen odkaz ze seznamu uzivatelu: nese token teto session
+            if (Request.QueryString["action"] == "delete" && Request.QueryString["token"] == GpsLocator.Security.EncryptParam(Session.SessionID))
             {
                 GpsLocator.Data.App.UserDelete(int.Parse(Request.QueryString["id"]));
                 Response.Redirect("Users.aspx");
@@ -109,7 +111,7 @@ public partial class App_UserEdit : System.Web.UI.Page
         u.FirstName = tFirstName.Text.Trim();
         u.LastName = tLastName.Text.Trim();
         u.EmailAddr = tEmailAddr.Text.Trim();
-        u.DefaultTabID = 1;
+        u.DefaultTabID = int.Parse(ddlTabs.SelectedValue);
         u.UserRights = Request.Form["cbFunctions"]; ;
         u.UserType = "A";
         u.UID = GpsLocator.Security.GetUID();

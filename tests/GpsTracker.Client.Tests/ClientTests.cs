@@ -193,6 +193,22 @@ namespace GpsTracker.Tests
                 host.Click(host.Form, "miLogin");
                 host.Click(host.Opened<Login>(), "menuItem2");
                 Assert.Equal(0, UserID.GetValue(null));
+
+                // The service down: the error is shown and the user may try again.
+                object url = ServiceUrl.GetValue(null);
+                ServiceUrl.SetValue(null, "http://127.0.0.1:9/gps.asmx");
+                try
+                {
+                    host.Click(host.Form, "miLogin");
+                    login = host.Opened<Login>();
+                    host.Click(login, "menuItem1");
+                    Assert.Equal("Server není dostupný", host.Do(() => ((Label)FormHost.Field(login, "lblError")).Text));
+                    Assert.True(host.Do(() => ((TextBox)FormHost.Field(login, "tbUser")).Enabled));
+                }
+                finally
+                {
+                    ServiceUrl.SetValue(null, url);
+                }
             }
         }
 
@@ -200,7 +216,7 @@ namespace GpsTracker.Tests
         public void C3_SignedInFixesAreSentAtMostEveryTenSeconds_AFailedSendIsLogged()
         {
             DeletePositions();
-            UserID.SetValue(null, 2);
+            UserID.SetValue(null, new gps2.cz.lornenor.gps.Service1().CheckLogin("tracker", "tracker"));
             WriteTrack("49.1 16.1", "49.2 16.2", "49.3 16.3", "49.4 16.4");
             using (FormHost host = Tracking())
             {
@@ -250,10 +266,12 @@ namespace GpsTracker.Tests
                 DeletePositions();
                 // The later record first: the portal orders a track by the times sent with it.
                 DateTime first = new DateTime(2026, 3, 1, 8, 0, 0), second = first.AddSeconds(10);
-                File.WriteAllLines("tracker.txt", new[] { "45.2 13.2", second.ToString(), "45.1 13.1", first.ToString() });
-                UserID.SetValue(null, 2);
+                UserID.SetValue(null, new gps2.cz.lornenor.gps.Service1().CheckLogin("tracker", "tracker"));
                 host.Click(host.Form, "miUpload");
                 Upload upload = host.Opened<Upload>();
+                host.Click(upload, "menuItem1");
+                Assert.Equal("dobre: 0 spatne: 0", host.Do(() => ((Label)FormHost.Field(upload, "lblError")).Text));
+                File.WriteAllLines("tracker.txt", new[] { "45.2 13.2", second.ToString(), "45.1 13.1", first.ToString() });
                 host.Click(upload, "menuItem1");
                 Assert.Equal("dobre: 2 spatne: 0", host.Do(() => ((Label)FormHost.Field(upload, "lblError")).Text));
                 Assert.Equal("45.1,13.1\n45.2,13.2", Track());
@@ -269,7 +287,7 @@ namespace GpsTracker.Tests
                 Road offline = host.Opened<Road>();
                 Assert.Equal("Nejste přihlášen.", host.Do(() => ((Label)FormHost.Field(offline, "lblError")).Text));
 
-                UserID.SetValue(null, 2);
+                UserID.SetValue(null, new gps2.cz.lornenor.gps.Service1().CheckLogin("tracker", "tracker"));
                 string destination = "C6 " + Guid.NewGuid().ToString("N").Substring(0, 6);
                 host.Click(host.Form, "miRoads");
                 Road road = host.Opened<Road>();

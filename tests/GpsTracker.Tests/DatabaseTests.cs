@@ -42,6 +42,8 @@ namespace GpsTracker.Tests
         {
             User u = new User { Login = "db-add", Password = "pw1", UserType = "A", FirstName = "Ann", LastName = "Added", UserRights = "Portal.Doc,Portal.Bug", UID = 1 };
             App.UserAdd(u);
+            // A login that is taken is refused, and the caller is told.
+            Assert.ThrowsAny<SqlException>(() => App.UserAdd(u));
 
             DataRow row = null;
             foreach (DataRow r in App.Users("A").Tables[0].Rows)
@@ -62,6 +64,7 @@ namespace GpsTracker.Tests
             Assert.Equal(1, App.Login("db-upd", "old-pw", "A").Tables[0].Rows.Count);
             Assert.Equal("Renamed", App.UserDetail(id).Tables[0].Rows[0]["FirstName"]);
             Assert.Equal(new[] { "Portal.Bug" }, App.UserRights(id).ToArray());
+            Assert.ThrowsAny<SqlException>(() => App.UserUpdate(new User { UserID = id, Login = "admin", Password = "", FirstName = "U", LastName = "P", UserRights = "Portal.Bug", UID = 1 }));
         }
 
         [Fact]
@@ -86,10 +89,10 @@ namespace GpsTracker.Tests
         public void SavedCoordinatesAreTheActualPositionAndPartOfTheTrace()
         {
             GpsConections.DeletePositions();
-            new WebService.Service1().SaveCoordinates("49.1 16.6", DateTime.Now, 77, 0);
+            PortalTests.SaveFix("49.1 16.6", DateTime.Now);
 
             Assert.Equal("49.1 16.6", GpsConections.ActualPosition().Rows[0]["Position"]);
-            DataTable trace = GpsConections.GetTrace(77, 0);
+            DataTable trace = GpsConections.GetTrace(2, 0);
             Assert.Equal("49.1 16.6", trace.Rows[trace.Rows.Count - 1]["Position"]);
         }
 

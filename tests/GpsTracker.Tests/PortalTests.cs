@@ -29,16 +29,24 @@ namespace GpsTracker.Tests
             return c == null ? null : c.Value.Replace("uid=", "");
         }
 
-        internal static XElement Soap(string service, string ns, string method, string parameters)
+        internal static XElement Soap(string service, string ns, string method, string parameters, CookieContainer session = null, HttpStatusCode status = HttpStatusCode.OK)
         {
             string envelope = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>"
                 + "<" + method + " xmlns=\"" + ns + "\">" + parameters + "</" + method + "></soap:Body></soap:Envelope>";
             HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, new Uri(new Uri(ConfigurationManager.AppSettings["PortalUrl"]), service));
             request.Content = new StringContent(envelope, Encoding.UTF8, "text/xml");
             request.Headers.Add("SOAPAction", "\"" + (ns.EndsWith("/") ? ns : ns + "/") + method + "\"");
-            HttpResponseMessage response = new HttpClient().SendAsync(request).Result;
-            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            HttpResponseMessage response = new HttpClient(new HttpClientHandler { CookieContainer = session ?? new CookieContainer() }).SendAsync(request).Result;
+            Assert.Equal(status, response.StatusCode);
             return XElement.Parse(response.Content.ReadAsStringAsync().Result);
+        }
+
+        /// <summary>Stores a fix through /gps.asmx as the client does: CheckLogin, then SaveCoordinates in that session.</summary>
+        internal static void SaveFix(string position, DateTime date, string login = "tracker")
+        {
+            CookieContainer session = new CookieContainer();
+            string id = Soap("gps.asmx", "http://tempuri.org/", "CheckLogin", "<name>" + login + "</name><pass>" + login + "</pass>", session).Value;
+            Soap("gps.asmx", "http://tempuri.org/", "SaveCoordinates", "<coordinates>" + position + "</coordinates><date>" + date.ToString("s") + "</date><userID>" + id + "</userID><roadID>0</roadID>", session);
         }
 
         private static int AddUser(string login, string rights)
@@ -129,7 +137,7 @@ namespace GpsTracker.Tests
         public void P6_AdminCreatesEditsAndDeletesAUser_NoRightsIsRefused()
         {
             Browser b = SignIn().Get("App/UserEdit.aspx");
-            string[] form = { "tLogin", "p6-user", "tPassword", "p6-pass", "tPwdRetyped", "p6-pass", "tFirstName", "Petr", "tLastName", "Šestý", "tEmailAddr", "p6@localhost" };
+            string[] form = { "tLogin", "p6-user", "tPassword", "p6-pass", "tPwdRetyped", "p6-pass", "tFirstName", "Petr", "tLastName", "Šestý", "tEmailAddr", "p6@localhost", "ddlTabs", "7" };
             b.Post("btnOK", form);
             Assert.Equal("(!) Nejsou zvolené žádné práva!", b.Text("lError"));
             Assert.Equal(0, App.Login("p6-user", "p6-pass", "A").Tables[0].Rows.Count);
@@ -138,6 +146,7 @@ namespace GpsTracker.Tests
             Assert.EndsWith("/App/Users.aspx", b.Path);
             int id = (int)App.Login("p6-user", "p6-pass", "A").Tables[0].Rows[0]["UserID"];
             Assert.Equal(new[] { "Portal.Bug", "Portal.Doc" }, App.UserRights(id).ToArray());
+            Assert.Equal(7, (int)App.UserDetail(id).Tables[0].Rows[0]["DefaultTabID"]);
 
             b.Get("App/UserEdit.aspx?id=" + id);
             Assert.Equal("p6-user", b.Value("tLogin"));
@@ -148,7 +157,12 @@ namespace GpsTracker.Tests
             Assert.Equal(1, App.Login("p6-user", "p6-pass", "A").Tables[0].Rows.Count);
             Assert.Equal(new[] { "Portal.Doc" }, App.UserRights(id).ToArray());
 
+            // Only the users list's link, with this session's token, deletes; a visitor's link to the other page does not.
+            new Browser().Get("UserEdit.aspx?id=" + id + "&action=delete");
             b.Get("App/UserEdit.aspx?id=" + id + "&action=delete");
+            Assert.Equal(1, App.UserDetail(id).Tables[0].Rows.Count);
+            string token = System.Text.RegularExpressions.Regex.Match(b.Get("App/Users.aspx").Html, "action=delete&amp;token=(\\w+)").Groups[1].Value;
+            b.Get("App/UserEdit.aspx?id=" + id + "&action=delete&token=" + token);
             Assert.EndsWith("/App/Users.aspx", b.Path);
             Assert.Equal(0, App.UserDetail(id).Tables[0].Rows.Count);
         }
@@ -203,7 +217,7 @@ namespace GpsTracker.Tests
         [Fact]
         public void P10_DeletesAllStoredPositions()
         {
-            new WebService.Service1().SaveCoordinates("1.5 2.5", DateTime.Now, 1, 0);
+            SaveFix("1.5 2.5", DateTime.Now, "admin");
             Assert.EndsWith("/AccessDenied.aspx", SignIn("tracker", "tracker").Get("App/App.aspx").Path);
             Browser b = SignIn().Get("App/App.aspx");
             b.PostBack("lbtnDelete");
@@ -229,9 +243,8 @@ namespace GpsTracker.Tests
         public void P12_GpsTrackShowsTheLatestPositionAndTheUsersTrack()
         {
             GpsConections.DeletePositions();
-            WebService.Service1 service = new WebService.Service1();
-            service.SaveCoordinates("48.1 17.1", DateTime.Now.AddMinutes(-1), 2, 0);
-            service.SaveCoordinates("48.2 17.2", DateTime.Now, 2, 0);
+            SaveFix("48.1 17.1", DateTime.Now.AddMinutes(-1));
+            SaveFix("48.2 17.2", DateTime.Now);
             Browser b = SignIn("tracker", "tracker").Get("GpsTrack/Default.aspx");
             Assert.Contains("gpstrack.aspx", b.Html);
             b.Get("GpsTrack/gpstrack.aspx");
@@ -246,7 +259,7 @@ namespace GpsTracker.Tests
         public void P13_ExamplesGoOnToTheMapOfUser2()
         {
             GpsConections.DeletePositions();
-            new WebService.Service1().SaveCoordinates("47.5 19.5", DateTime.Now, 2, 0);
+            SaveFix("47.5 19.5", DateTime.Now);
             Browser b = SignIn().Get("Ukazky/Default.aspx");
             Assert.EndsWith("/Ukazky/Map.aspx", b.Path);
             Assert.Contains("q=47.5+19.5\"", b.Html);
@@ -280,19 +293,28 @@ namespace GpsTracker.Tests
         public void P15_TrackingServiceChecksLoginsAndStoresFixesAndRoads()
         {
             const string ns = "http://tempuri.org/";
-            Assert.Equal("2", Soap("gps.asmx", ns, "CheckLogin", "<name>tracker</name><pass>tracker</pass>").Value);
-            Assert.Equal("0", Soap("gps.asmx", ns, "CheckLogin", "<name>tracker</name><pass>wrong</pass>").Value);
-
+            CookieContainer session = new CookieContainer();
+            string fix = "<coordinates>46.1 15.1</coordinates><date>2026-01-01T12:00:00</date><userID>2</userID><roadID>0</roadID>";
             GpsConections.DeletePositions();
-            Soap("gps.asmx", ns, "SaveCoordinates", "<coordinates>46.1 15.1</coordinates><date>2026-01-01T12:00:00</date><userID>2</userID><roadID>0</roadID>");
+            Assert.Equal("0", Soap("gps.asmx", ns, "CheckLogin", "<name>tracker</name><pass>wrong</pass>", session).Value);
+            Soap("gps.asmx", ns, "SaveCoordinates", fix, session, HttpStatusCode.InternalServerError);
+            Assert.Equal(0, GpsConections.ActualPosition().Rows.Count);
+
+            Assert.Equal("2", Soap("gps.asmx", ns, "CheckLogin", "<name>tracker</name><pass>tracker</pass>", session).Value);
+            Soap("gps.asmx", ns, "SaveCoordinates", fix, session);
             Assert.Equal("46.1 15.1", GpsConections.ActualPosition().Rows[0]["Position"]);
 
             string road = "Brno " + Guid.NewGuid().ToString("N").Substring(0, 6);
-            Soap("gps.asmx", ns, "AddRoad", "<userID>2</userID><destination>" + road + "</destination>");
-            Assert.Contains(road, Soap("gps.asmx", ns, "GetRoads", "<userID>2</userID>").ToString());
+            Soap("gps.asmx", ns, "AddRoad", "<userID>2</userID><destination>" + road + "</destination>", session);
+            Assert.Contains(road, Soap("gps.asmx", ns, "GetRoads", "<userID>2</userID>", session).ToString());
+            // Another user's roads are neither listed nor added to.
+            Soap("gps.asmx", ns, "GetRoads", "<userID>1</userID>", session, HttpStatusCode.InternalServerError);
+            Soap("gps.asmx", ns, "AddRoad", "<userID>1</userID><destination>" + road + "</destination>", session, HttpStatusCode.InternalServerError);
 
-            Soap("gps.asmx", ns, "AddRoad", "<userID>2</userID><destination>" + new string('x', 300) + "</destination>");
+            // A fix or road that the database refuses is logged and reported to the caller.
+            Soap("gps.asmx", ns, "AddRoad", "<userID>2</userID><destination>" + new string('x', 300) + "</destination>", session, HttpStatusCode.InternalServerError);
             Assert.Contains("Data too long", DatabaseTests.Query("uspCom_Log").Rows[0]["Message"].ToString());
+            Soap("gps.asmx", ns, "SaveCoordinates", fix.Replace("46.1 15.1", new string('9', 300)), session, HttpStatusCode.InternalServerError);
         }
 
         [Fact]

@@ -22,7 +22,7 @@ namespace GpsLocator
         private static MailAddress ParseAddress(string addr)
         {
             // regularni vyraz pro rozpoznavani e-mailove adresy a volitelneho jmena
-            string pattern = @"^(?<addr>[a-zA-Z0-9._%+-]+@[a-zA-Z0-9.-]+\.[a-zA-Z]{2,4})(\s*\(\s*(?<name>\w*)\s*\)){0,1}$";
+            string pattern = @"^(?<addr>[a-zA-Z0-9._%+-]+@[a-zA-Z0-9.-]+\.[a-zA-Z]{2,})(\s*\(\s*(?<name>[^()]*?)\s*\)){0,1}$";
             RegexOptions rxOptions = RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.CultureInvariant;
 
             Regex rx = new Regex(pattern, rxOptions);
@@ -56,9 +56,9 @@ namespace GpsLocator
         /// </summary>
         public static void SendMail(string from, string to, string cc, string subject, string body, bool html, Attachment attachment)
         {
-            SmtpClient smtp_client = new SmtpClient();
+            using SmtpClient smtp_client = new SmtpClient();
 
-            MailMessage msg = new MailMessage();
+            using MailMessage msg = new MailMessage();
 
             
             // Odesilatel
@@ -71,7 +71,7 @@ namespace GpsLocator
             // Komu - formatu [name@host]
             if (!string.IsNullOrEmpty(to))
             {
-                foreach (string s in to.Split(';'))
+                foreach (string s in to.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     msg.To.Add(ParseAddress(s.Trim()));
                 }
@@ -81,7 +81,7 @@ namespace GpsLocator
             // Komu - kopie - formatu [name@host]
             if (!string.IsNullOrEmpty(cc))
             {
-                foreach (string s in cc.Split(';'))
+                foreach (string s in cc.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     msg.CC.Add(ParseAddress(s.Trim()));
                 }

@@ -108,8 +108,8 @@ namespace GpsLocator
             {
                 MemoryStream ms = new MemoryStream();
                 ms.Position = 0;
-                DES des = new DESCryptoServiceProvider();
-                CryptoStream cs = new CryptoStream(ms, des.CreateEncryptor(desKey, desIV), CryptoStreamMode.Write);
+                Aes aes = Aes.Create();
+                CryptoStream cs = new CryptoStream(ms, aes.CreateEncryptor(paramKey, paramIV), CryptoStreamMode.Write);
                 
                 cs.Write(System.Text.Encoding.Default.GetBytes(str), 0, System.Text.Encoding.Default.GetBytes(str).Length);
                 cs.FlushFinalBlock();
@@ -155,8 +155,8 @@ namespace GpsLocator
                 }
 
                 ms.Position = 0;
-                DES des = new DESCryptoServiceProvider();
-                CryptoStream cs = new CryptoStream(ms, des.CreateDecryptor(desKey, desIV), CryptoStreamMode.Write);
+                Aes aes = Aes.Create();
+                CryptoStream cs = new CryptoStream(ms, aes.CreateDecryptor(paramKey, paramIV), CryptoStreamMode.Write);
 
                 cs.Write(scrz, 0, bytecount / 2);
                 cs.FlushFinalBlock();
@@ -173,7 +173,8 @@ namespace GpsLocator
 
         }
 
-        static byte[] desKey = { 1, 2, 3, 4, 5, 6, 7, 8 };
-        static byte[] desIV = { 8, 7, 6, 5, 4, 3, 2, 1 };
+        // Klic a IV (Base64) jsou v nastaveni ParamKey a ParamIV, kazda instalace si nastavi sve
+        static byte[] paramKey = Convert.FromBase64String(System.Configuration.ConfigurationManager.AppSettings["ParamKey"]);
+        static byte[] paramIV = Convert.FromBase64String(System.Configuration.ConfigurationManager.AppSettings["ParamIV"]);
     }
 }

@@ -266,8 +266,7 @@ namespace GpsLocator.Data
         }
 
         /// <summary>
-        /// Inserts a user through uspApp_UserAdd. Nothing reports success; errors only reach the
-        /// log.
+        /// Inserts a user through uspApp_UserAdd. Errors are logged and thrown on to the caller.
         /// </summary>
         public static void UserAdd (User u)
         {
@@ -302,6 +301,7 @@ namespace GpsLocator.Data
             catch (Exception ex)
             {
                 Log.Write(ex);
+                throw;
             }
             finally
             {
@@ -347,6 +347,7 @@ namespace GpsLocator.Data
             catch (Exception ex)
             {
                 Log.Write(ex);
+                throw;
             }
             finally
             {
@@ -359,7 +360,7 @@ namespace GpsLocator.Data
         }
 
         /// <summary>
-        /// Deletes the user with this ID through uspApp_UserDelete. Errors are only logged.
+        /// Deletes the user with this ID through uspApp_UserDelete. Errors are logged and thrown on.
         /// </summary>
         public static void UserDelete (int userId)
         {
@@ -379,6 +380,7 @@ namespace GpsLocator.Data
             catch (Exception ex)
             {
                 Log.Write(ex);
+                throw;
             }
             finally
             {

@@ -42,7 +42,7 @@ namespace GpsLocator.Data
                 da.Fill(ds);
             }
             catch (Exception)
-            { }
+            { throw; }
             finally
             {
                 try { myConnection.Close(); }
@@ -84,7 +84,7 @@ namespace GpsLocator.Data
                 da.Fill(ds);
             }
             catch (Exception)
-            { }
+            { throw; }
             finally
             {
                 try { myConnection.Close(); }

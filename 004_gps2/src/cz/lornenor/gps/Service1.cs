@@ -25,6 +25,12 @@ namespace gps2.cz.lornenor.gps
 		/// </summary>
 		private static readonly string ServiceUrl;
 
+		/// <summary>
+		/// The service's session cookie, shared by every client: the service takes only the user
+		/// whom CheckLogin signed in within that session.
+		/// </summary>
+		private static readonly System.Net.CookieContainer Session = new System.Net.CookieContainer();
+
 		static Service1()
 		{
 			ServiceUrl = System.Configuration.ConfigurationManager.AppSettings["GpsServiceUrl"];
@@ -34,6 +40,7 @@ namespace gps2.cz.lornenor.gps
 		{
 			// The endpoint comes from the setting GpsServiceUrl. Assign Url afterwards to use another server.
 			Url = ServiceUrl;
+			CookieContainer = Session;
 		}
 
 		/// <summary>
