@@ -22,7 +22,7 @@
 
   void Page_Load(object sender, EventArgs e)
   {
-    MonitorChanges.AssignCheckChangesScript(this, "You have unsaved changes.");
+    MonitorChanges.AssignCheckChangesScript(this, "You haven't saved the changes.");
     dtlDate.Date = new DateTime(2026, 12, 14, 10, 30, 0);
     colPrice.Data = 12.5m;
     if (!IsPostBack)
@@ -30,7 +30,7 @@
       ogCities.AddGroup("Bohemia");
       ogCities.Items.Add(new ListItem("Prague", "PRG"));
       ogCities.Items.Add(new ListItem("Pilsen", "PLS"));
-      ogCities.AddGroup("Moravia");
+      ogCities.AddGroup("Moravia & Silesia");
       ogCities.Items.Add(new ListItem("Brno", "BRQ"));
       trblCities.DataSource = new ExampleItems().GetItems();
       trblCities.DataBind();

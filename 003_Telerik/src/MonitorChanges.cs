@@ -1,3 +1,4 @@
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
@@ -22,7 +23,7 @@ public class MonitorChanges
                 "window.onbeforeunload = confirmC;\r\n" +
                 "function confirmC()\r\n" + "{" + "\r\n" +
                 "\tif (!checkValues())\r\n" +
-                "\t\treturn confirmCloseChangesLocked('" + changesMessage + "', '', false);\r\n" +
+                "\t\treturn confirmCloseChangesLocked('" + HttpUtility.JavaScriptStringEncode(changesMessage) + "', '', false);\r\n" +
                 "}" + "\r\n", true);
         }            
     }
@@ -41,7 +42,7 @@ public class MonitorChanges
             page.ClientScript.RegisterClientScriptBlock(typeof(Page), "monitorLockePagesAssignment", "\r\n" +
                 "window.onbeforeunload = confirmC;\r\n" +
                 "function confirmC()\r\n" + "{" + "\r\n" +
-                "\treturn confirmCloseChangesLocked(\"" + changesMsg + "\", \"" + lockedMsg + "\", true);\r\n" +
+                "\treturn confirmCloseChangesLocked(\"" + HttpUtility.JavaScriptStringEncode(changesMsg) + "\", \"" + HttpUtility.JavaScriptStringEncode(lockedMsg) + "\", true);\r\n" +
                 "}" + "\r\n", true);
         }
         
@@ -54,7 +55,7 @@ public class MonitorChanges
         if (unsavedChanges)
         {
             //register flag 
-            page.ClientScript.RegisterClientScriptBlock(typeof(Page), "registerFlag", "var unsavedChanges = false;", true);
+            page.ClientScript.RegisterClientScriptBlock(typeof(Page), "registerFlag", "var unsavedChanges = true;", true);
         }
         //register flag if necessary
         else

@@ -56,6 +56,8 @@ namespace GpsTracker.Tests
             ExposedProtector wrong = new ExposedProtector { EnableCaptcha = true, CaptchaMaxTimeout = 5 };
             Assert.False(wrong.Post(state, text + "X"));
             Assert.Equal("CAPTCHA invalid input", wrong.ErrorMessage);
+            // A disabled protector blocks nothing.
+            Assert.True(new ExposedProtector { EnableCaptcha = true, CaptchaMaxTimeout = 5, Enabled = false }.Post(get.Render(), text + "X"));
 
             ExposedProtector lateGet = new ExposedProtector { EnableCaptcha = true, CaptchaMaxTimeout = 5 };
             state = lateGet.Render();

@@ -42,7 +42,7 @@ namespace GpsTracker.Tests
         {
             Browser b = Open("Controls.aspx");
             Assert.Contains("window.onbeforeunload = confirmC;", b.Html);
-            Assert.Contains("return confirmCloseChangesLocked('You have unsaved changes.', '', false);", b.Html);
+            Assert.Contains("return confirmCloseChangesLocked('You haven\\u0027t saved the changes.', '', false);", b.Html);
             Assert.Contains("needToConfirm=false;", b.Html);
             string script = Script(b, "function checkValues");
             Assert.Contains("function confirmCloseChangesLocked(changesMsg, lockedMsg, locked)", script);
@@ -156,7 +156,7 @@ namespace GpsTracker.Tests
             b.Post("btnSave", "ogCities", "BRQ", "rblSize", "M", "trblCities", "1");
             Assert.Equal("Size: M", b.Text("lblChoice"));
             Assert.Contains("<input id=\"rblSize_1\" type=\"radio\" name=\"rblSize\" value=\"M\" checked=\"checked\" />", b.Html);
-            Assert.Matches("<optgroup label=\"Moravia\">\\s*<option selected=\"selected\" value=\"BRQ\">Brno</option>", b.Html);
+            Assert.Matches("<optgroup label=\"Moravia &amp; Silesia\">\\s*<option selected=\"selected\" value=\"BRQ\">Brno</option>", b.Html);
             Assert.Contains("<input value=\"1\" type=\"radio\" name=\"trblCities\" checked=\"checked\" />Brno", b.Html);
         }
 

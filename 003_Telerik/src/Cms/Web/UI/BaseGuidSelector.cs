@@ -32,7 +32,9 @@ namespace Telerik.Cms.Web.UI
             get
             {
                 // Reading Value first folds the current checkbox states into selectedIds, so it
-                // reflects what was posted, not only what was last assigned.
+                // reflects what was posted, not only what was last assigned. The checkboxes live in
+                // the child controls, so those are built first.
+                this.EnsureChildControls();
                 this.UpdateSelectedIds();
                 // Returns a copy; changing the array does not change the selection.
                 return this.selectedIds.ToArray();

@@ -32,10 +32,18 @@ namespace Telerik.Cms.Web.UI
         {
             get
             {
-                // An empty value means no colour is selected and maps to Color.Empty.
+                // An empty value, or text that names no colour, means no colour is selected and maps
+                // to Color.Empty.
                 if (this.Value != string.Empty)
                 {
-                    return ColorTranslator.FromHtml(this.Value);
+                    try
+                    {
+                        return ColorTranslator.FromHtml(this.Value);
+                    }
+                    catch (Exception)
+                    {
+                        return Color.Empty;
+                    }
                 }
                 else
                 {

@@ -163,7 +163,7 @@ namespace Telerik.Cms.Web.UI
 
             // Startup scripts are written near the end of the form, so registering during render
             // still works for a dialog rendered inside the form.
-            Page.ClientScript.RegisterStartupScript(typeof(Dialog), this.ID, GetScript(), true);
+            Page.ClientScript.RegisterStartupScript(typeof(Dialog), this.ClientID, GetScript(), true);
 
         }
 

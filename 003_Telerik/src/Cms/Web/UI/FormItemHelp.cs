@@ -102,6 +102,7 @@ namespace Telerik.Cms.Web.UI
 		}
 		protected override void OnPreRender(EventArgs e)
 		{
+			base.OnPreRender(e);
 			if (!Page.ClientScript.IsStartupScriptRegistered("FormItemHelp_ClientScript"))
 			{
 				// The string carries its own script tags, so this overload adds none.

@@ -208,6 +208,11 @@ namespace Telerik.Cms.Web.UI
                     itemTemplate = new DefaultTemplate();
                 }
             }
+            // Without a page no template file can be loaded, so the default template is used.
+            if (itemTemplate == null)
+            {
+                itemTemplate = new DefaultTemplate();
+            }
 
             //This instantiates the template into the item
             //This will always use the ItemTemplate unless it is null in which case

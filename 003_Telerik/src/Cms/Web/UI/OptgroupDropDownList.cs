@@ -106,7 +106,7 @@ namespace Telerik.Cms.Web.UI
                                 writer.WriteEndTag(optGroupAttributeKey);
                             }
                             writer.WriteBeginTag(optGroupAttributeKey);
-                            writer.WriteAttribute("label", li.Text);
+                            writer.WriteAttribute("label", li.Text, true);
                             writer.Write(HtmlTextWriter.TagRightChar);
                             writer.WriteLine();
                             optGroupIsDisplayed = true;

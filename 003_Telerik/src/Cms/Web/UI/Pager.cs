@@ -405,11 +405,11 @@ namespace Telerik.Cms.Web.UI
             int lastPage = 0;
 
             // Picks the exclusive end of the window, using the same three branches as the start.
-            // With the numbers above it gives 10, 26 and 51, which yields pages 1..9, 16..25 and
+            // With the numbers above it gives 11, 26 and 51, which yields pages 1..10, 16..25 and
             // 41..50.
             if (selectedPage < currentPageSize / 2)
             {
-                lastPage = currentPageSize;
+                lastPage = currentPageSize + 1;
             }
             else if (selectedPage + currentPageSize / 2 < pageCount)
             {

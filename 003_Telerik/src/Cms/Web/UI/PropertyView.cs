@@ -614,10 +614,11 @@ namespace Telerik.Cms.Web.UI
         }
 
         /// <summary>
-        /// Rebuilds PropertyPath from the root type name. If a segment equals the command name, the
-        /// path is cut after it: "Page.Style.Font" with "Style" becomes "Page.Style". Otherwise the
-        /// name is appended: "Page.Style" with "Font" becomes "Page.Style.Font". An empty command
-        /// name leaves just the root.
+        /// Rebuilds PropertyPath from the root type name. If the path below the root reaches the
+        /// command name, the path is cut there: "Page.Style.Font" with "Style" becomes "Page.Style",
+        /// and "Page.A.B.C" with "A.B" becomes "Page.A.B". Otherwise the name is appended:
+        /// "Page.Style" with "Font" becomes "Page.Style.Font". An empty command name leaves just
+        /// the root.
         /// </summary>
         void editBtn_Command(object sender, CommandEventArgs e)
         {
@@ -642,7 +643,7 @@ namespace Telerik.Cms.Web.UI
                     if (!addProp)
                         PropertyPath += "." + sub;
 
-                    if (sub == e.CommandName)
+                    if (PropertyPath == DesignedControl.GetType().Name + "." + e.CommandName)
                     {
                         addProp = true;
                         break;
@@ -681,7 +682,7 @@ namespace Telerik.Cms.Web.UI
                 }
                 else
                 {
-                    val = descriptor.GetValue(DesignedControl);
+                    val = descriptor.GetValue(component);
                 }
             }
             catch (MethodAccessException)
@@ -693,7 +694,7 @@ namespace Telerik.Cms.Web.UI
                 }
                 else
                 {
-                    val = descriptor.GetValue(DesignedControl);
+                    val = descriptor.GetValue(component);
                 }
             }
 

@@ -59,10 +59,9 @@ namespace Telerik.Cms.Web.UI
 
                 IEnumerator i = dataSource.GetEnumerator();
 
-                if (radioButtons == null)
-                {
-                    radioButtons = new List<HtmlInputRadioButton>();
-                }
+                // A rebuild starts both lists anew, so no button or id of an earlier build stays.
+                radioButtons = new List<HtmlInputRadioButton>();
+                divElements = null;
 
                 while (i.MoveNext())
                 {

@@ -342,9 +342,8 @@ namespace Telerik.Web.UI.SpamProtection
         [DefaultValue("")]
         public bool EnableCaptcha
         {
-            // Setting true appends the captcha to spamProtectors each time, and setting false
-            // never removes it. A second true adds a duplicate, which then validates and renders
-            // twice. A protector already in the list is still walked after it is set false.
+            // Setting true puts the captcha at the end of spamProtectors once, and setting false
+            // takes it out.
             get
             {
                 return captcha.IsEnabled;
@@ -352,6 +351,7 @@ namespace Telerik.Web.UI.SpamProtection
             set
             {
                 captcha.IsEnabled = value;
+                spamProtectors.Remove(captcha);
                 if (value)
                 {
                     spamProtectors.Add((ISpamProtector)captcha);
@@ -371,7 +371,7 @@ namespace Telerik.Web.UI.SpamProtection
         [DefaultValue(false)]
         public bool EnableAutoDiscovery
         {
-            // Same append-only rule as EnableCaptcha. Enabling a sub-strategy such as
+            // Same rule as EnableCaptcha. Enabling a sub-strategy such as
             // EnableHiddenTextBox does nothing unless this is also true, because only
             // spamProtectors is walked.
             get
@@ -381,6 +381,7 @@ namespace Telerik.Web.UI.SpamProtection
             set
             {
                 autoBotFind.IsEnabled = value;
+                spamProtectors.Remove(autoBotFind);
                 if (value)
                 {
                     spamProtectors.Add((ISpamProtector)autoBotFind);
@@ -530,6 +531,8 @@ namespace Telerik.Web.UI.SpamProtection
         /// </summary>
         public void Validate()
         {
+            // A disabled protector checks nothing and stays valid.
+            if (this.Enabled)
             foreach (ISpamProtector protector in spamProtectors)
             {
                 protector.ValidatePostBackData();

@@ -44,6 +44,7 @@ namespace Telerik.Web.UI.SpamProtection.Captcha
           Graphics errorGraphics = Graphics.FromImage(errorImage);
           GraphicsUnit unit = GraphicsUnit.Pixel;
           errorGraphics.FillRectangle(grayBrush, errorImage.GetBounds(ref unit));
+          errorGraphics.Dispose();
 
           errorImage.Save(app.Context.Response.OutputStream, ImageFormat.Gif);
           errorImage.Dispose();  

@@ -105,9 +105,12 @@ namespace Telerik.Web.UI.SpamProtection.Design
                 this.properties = TypeDescriptor.GetProperties(this.component);
 
                 // Both binding steps look up their fields through the container, so the template
-                // must already be instantiated into it above.
-                CreateCaptchaControls();
-                CreateAutoBotDiscoveryChildControls();
+                // must already be instantiated into it above; the empty fallback template has none.
+                if (!(this.itemTemplate is DefaultItemTemplate))
+                {
+                    CreateCaptchaControls();
+                    CreateAutoBotDiscoveryChildControls();
+                }
             }
 
             //Add the template container to the control designer's instance.
@@ -128,12 +131,16 @@ namespace Telerik.Web.UI.SpamProtection.Design
             base.OnPreRender(e);
 
             // A fresh preview is built from the control's current values on every render, so edits
-            // made through the child controls show up in the next image.
-            CaptchaImage ci = this.CreateCaptchaImage(this.component);
-            // Caching comes before the URL is assigned so the entry already exists when the
-            // browser requests the image.
-            this.CacheCaptcha(ci);
-            this.container.CaptchaImage.ImageUrl = this.GetCaptchaImageUrl(ci);
+            // made through the child controls show up in the next image. Without a designed
+            // control, or with the empty fallback template, there is nothing to preview.
+            if (this.component != null && !(this.itemTemplate is DefaultItemTemplate))
+            {
+                CaptchaImage ci = this.CreateCaptchaImage(this.component);
+                // Caching comes before the URL is assigned so the entry already exists when the
+                // browser requests the image.
+                this.CacheCaptcha(ci);
+                this.container.CaptchaImage.ImageUrl = this.GetCaptchaImageUrl(ci);
+            }
         }
 
         #endregion
