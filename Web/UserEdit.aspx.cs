@@ -33,7 +33,7 @@ public partial class App_UserEdit : System.Web.UI.Page
 			ddlTabs.DataValueField = "TabID";
 			ddlTabs.DataBind();
 			
-			if(Request.QueryString["action"] == "delete" && Request.QueryString["token"] == GpsLocator.Security.EncryptParam(Session.SessionID))
+			if(Request.QueryString["action"] == "delete" && Request.QueryString["token"] == GpsLocator.Security.SessionToken())
 			{
 				if(!GpsLocator.Security.HasAccess("Admin.App")) Response.Redirect("~/AccessDenied.aspx");
 				GpsLocator.Data.App.UserDelete(int.Parse(Request.QueryString["id"]));

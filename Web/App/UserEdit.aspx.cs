@@ -41,7 +41,7 @@ public partial class App_UserEdit : System.Web.UI.Page
             ddlTabs.DataBind();
 
             // Smaze jen odkaz ze seznamu uzivatelu: nese token teto session
-            if (Request.QueryString["action"] == "delete" && Request.QueryString["token"] == GpsLocator.Security.EncryptParam(Session.SessionID))
+            if (Request.QueryString["action"] == "delete" && Request.QueryString["token"] == GpsLocator.Security.SessionToken())
             {
                 GpsLocator.Data.App.UserDelete(int.Parse(Request.QueryString["id"]));
                 Response.Redirect("Users.aspx");

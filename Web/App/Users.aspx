@@ -11,7 +11,7 @@
       <asp:BoundField DataField="LastName" HeaderText="Příjmení" />
       <asp:BoundField DataField="Email" HeaderText="E-mail" />
       <asp:TemplateField><ItemTemplate><a href="UserEdit.aspx?id=<%# Eval("UserID") %>">upravit</a>
-        <a href="UserEdit.aspx?id=<%# Eval("UserID") %>&amp;action=delete&amp;token=<%# GpsLocator.Security.EncryptParam(Session.SessionID) %>">smazat</a></ItemTemplate></asp:TemplateField>
+        <a href="UserEdit.aspx?id=<%# Eval("UserID") %>&amp;action=delete&amp;token=<%# GpsLocator.Security.SessionToken() %>">smazat</a></ItemTemplate></asp:TemplateField>
     </Columns>
   </asp:GridView>
   <p>Záznamů: <%= rowCount %></p>

@@ -95,6 +95,14 @@ namespace GpsLocator
         }
 
         /// <summary>
+        /// Token aktualni session pro odkazy, ktere neco meni (smazani uzivatele)
+        /// </summary>
+        public static string SessionToken()
+        {
+            return EncryptParam(System.Web.HttpContext.Current.Session.SessionID);
+        }
+
+        /// <summary>
         /// Metoda používaná na bezpečný přenos přes Query String
         /// </summary>
         /// <param name="str">ID uživatele</param>
