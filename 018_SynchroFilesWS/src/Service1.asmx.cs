@@ -26,8 +26,7 @@ namespace SynchroFilesWS
             dirs.Push(sSourcePath);
 
             DataSet ds = new DataSet();
-            DataTable tblFiles = new DataTable();
-            tblFiles = MakeTable();
+            DataTable tblFiles = MakeTable();
             DataRow row; 
             
             DirectoryInfo dirInfo;
@@ -78,7 +77,7 @@ namespace SynchroFilesWS
         /// </summary>
         private DataTable MakeTable()
         {
-            DataTable tblCustomer = new DataTable();
+            DataTable tblFiles = new DataTable();
  
             DataColumn dtColumn;
 
@@ -88,7 +87,7 @@ namespace SynchroFilesWS
               dtColumn.AutoIncrement = false;
             dtColumn.ReadOnly = false;
             dtColumn.Unique = false;
-            tblCustomer.Columns.Add(dtColumn);
+            tblFiles.Columns.Add(dtColumn);
 
 
             dtColumn = new DataColumn();
@@ -97,10 +96,10 @@ namespace SynchroFilesWS
               dtColumn.AutoIncrement = false;
             dtColumn.ReadOnly = false;
             dtColumn.Unique = false;
-             tblCustomer.Columns.Add(dtColumn);
+             tblFiles.Columns.Add(dtColumn);
 
 
-            return tblCustomer;
+            return tblFiles;
         }
         
     }
