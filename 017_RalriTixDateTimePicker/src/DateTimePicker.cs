@@ -109,8 +109,7 @@ namespace RalriTix.DateTimePicker
 				try
 				{
 					if (txtDate.Text == "") return DateTime.MinValue;
-					DateTime dtReturn = DateTime.Parse(txtDate.Text);
-					return dtReturn;
+					return DateTime.Parse(txtDate.Text);
 				}
 				catch(ArgumentNullException)
 				{
@@ -230,9 +229,7 @@ namespace RalriTix.DateTimePicker
 
 		protected void btnDate_Click(object sender, System.EventArgs e)
 		{
-			bool blnDisplay = calDate.Visible;
-
-			if(blnDisplay == false)
+			if(calDate.Visible == false)
 			{
 				calDate.Visible = true;
 				// The box is disabled while the calendar is open, so the calendar is the only way
