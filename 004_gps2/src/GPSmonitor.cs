@@ -224,8 +224,7 @@ namespace gps2
 					if (position.LatitudeValid && position.LongitudeValid)
 					{
 						str += "Position:\n (DD)\n N ";
-						GpsPosition gpsPosition = position;
-						str = str + gpsPosition.Latitude.ToString() + "\n E ";
+						str += position.Latitude.ToString() + "\n E ";
 						str += position.Longitude;
 						str += "\n";
 						actualPosition = position.Latitude.ToString() + " " + position.Longitude;
@@ -235,8 +234,7 @@ namespace gps2
 					}
 					if (position.SatellitesInSolutionValid && position.SatellitesInViewValid && position.SatelliteCountValid)
 					{
-						string text = str;
-						str = text + "Satellite Count:\n   " + position.GetSatellitesInSolution().Length + "/" + position.GetSatellitesInView().Length + " (" + position.SatelliteCount + ")\n\n";
+						str += "Satellite Count:\n   " + position.GetSatellitesInSolution().Length + "/" + position.GetSatellitesInView().Length + " (" + position.SatelliteCount + ")\n\n";
 					}
 				}
 				catch (Exception ex)
@@ -245,10 +243,9 @@ namespace gps2
 				}
 			}
 			lblPosition.Text = str;
-			DateTime lastSend = LastSend;
 			// This is the earliest time of the next send, e.g. LastSend 12:00:00 gives 12:00:10.
-			lastSend = lastSend.AddSeconds(10.0);
-			if (lastPosition != actualPosition && lastSend < DateTime.Now && cbSend.Checked && User.UserID > 0)
+			DateTime nextSend = LastSend.AddSeconds(10.0);
+			if (lastPosition != actualPosition && nextSend < DateTime.Now && cbSend.Checked && User.UserID > 0)
 			{
 				cz.lornenor.gps.Service1 service1 = new cz.lornenor.gps.Service1();
 				try
@@ -260,14 +257,14 @@ namespace gps2
 					LastSend = DateTime.Now;
 					return;
 				}
-				catch (Exception ex2)
+				catch (Exception ex)
 				{
-					logs.LogToFile(ex2.ToString());
+					logs.LogToFile(ex.ToString());
 					return;
 				}
 			}
 			// The file branch needs UserID exactly 0, so a negative ID neither sends nor writes.
-			if (lastPosition == actualPosition || !(lastSend < DateTime.Now) || !cbSend.Checked || User.UserID != 0)
+			if (lastPosition == actualPosition || !(nextSend < DateTime.Now) || !cbSend.Checked || User.UserID != 0)
 			{
 				return;
 			}

@@ -45,10 +45,10 @@ namespace gps2
 			lblError.Text = "Ověřuji uživatele";
 			// Blocks the UI until the service answers. A failed call is logged and the text boxes
 			// are enabled again.
-			int num;
+			int userID;
 			try
 			{
-				num = new Service1().CheckLogin(tbUser.Text, tbPass.Text);
+				userID = new Service1().CheckLogin(tbUser.Text, tbPass.Text);
 			}
 			catch (Exception ex)
 			{
@@ -59,13 +59,13 @@ namespace gps2
 				return;
 			}
 			// A positive result is the user's ID, stored for sending positions.
-			if (num > 0)
+			if (userID > 0)
 			{
 				lblError.Text = "User OK";
-				User.UserID = num;
+				User.UserID = userID;
 				Close();
 			}
-			else if (num == 0)
+			else if (userID == 0)
 			{
 				tbUser.Enabled = true;
 				tbPass.Enabled = true;

@@ -46,7 +46,7 @@ namespace gps2
 
 		private void menuItem1_Click(object sender, EventArgs e)
 		{
-			string str;
+			string position;
 			string date;
 			lblError.Text = "Nahrávám souřadnice na server ... neukončujte aplikaci";
 			Service1 service = new cz.lornenor.gps.Service1();
@@ -57,7 +57,7 @@ namespace gps2
 			{
 				while (!streamReader.EndOfStream)
 				{
-					str = streamReader.ReadLine();
+					position = streamReader.ReadLine();
 					// An odd trailing line gives a null date, which Convert.ToDateTime turns into
 					// DateTime.MinValue.
 					date = streamReader.ReadLine();
@@ -65,7 +65,7 @@ namespace gps2
 					{
 						// A failed record is logged and counted, and the loop goes on with the
 						// next one.
-						service.SaveCoordinates(str, Convert.ToDateTime(date), User.UserID, 0);
+						service.SaveCoordinates(position, Convert.ToDateTime(date), User.UserID, 0);
 						dobre++;
 					}
 					catch (Exception ex)

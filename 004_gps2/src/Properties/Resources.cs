@@ -21,8 +21,7 @@ namespace gps2.Properties
 				// Built on first use and then cached, so later calls return the same instance.
 				if (object.ReferenceEquals(_resMgr, null))
 				{
-					ResourceManager resourceManager = new ResourceManager("gps2.Properties.Resources", typeof(Resources).Assembly);
-					_resMgr = resourceManager;
+					_resMgr = new ResourceManager("gps2.Properties.Resources", typeof(Resources).Assembly);
 				}
 				return _resMgr;
 			}
