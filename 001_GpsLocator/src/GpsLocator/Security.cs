@@ -34,14 +34,14 @@ namespace GpsLocator
             if (System.Web.HttpContext.Current.Session["UserRights"] == null)
             {
                 int uid = 0;
-                HttpCookie aspxCookies = System.Web.HttpContext.Current.Request.Cookies["GpsLocator"];
-                if (aspxCookies == null || aspxCookies.Values["uid"] == null || aspxCookies.Values["uid"] == "")
+                HttpCookie cookie = System.Web.HttpContext.Current.Request.Cookies[Constants.COOKIE_NAME];
+                if (cookie == null || cookie.Values["uid"] == null || cookie.Values["uid"] == "")
                 {
                     System.Web.HttpContext.Current.Response.Redirect("~/Login.aspx");
                 }
                 try
                 {
-                    uid = Convert.ToInt32(DecryptParam(aspxCookies.Values["uid"]));
+                    uid = Convert.ToInt32(DecryptParam(cookie.Values["uid"]));
 
                     System.Web.HttpContext.Current.Session["UserRights"] = Data.App.UserRights(uid);
                     System.Web.HttpContext.Current.Session["UserID"] = uid;
@@ -78,14 +78,14 @@ namespace GpsLocator
         public static int GetUID()
         {
             int uid = 0;
-            HttpCookie aspxCookies = System.Web.HttpContext.Current.Request.Cookies["GpsLocator"];
-            if (aspxCookies == null || aspxCookies.Values["uid"] == null || aspxCookies.Values["uid"] == "")
+            HttpCookie cookie = System.Web.HttpContext.Current.Request.Cookies[Constants.COOKIE_NAME];
+            if (cookie == null || cookie.Values["uid"] == null || cookie.Values["uid"] == "")
             {
                 System.Web.HttpContext.Current.Response.Redirect("~/Login.aspx");
             }
             try
             {
-                uid = Convert.ToInt32(DecryptParam(aspxCookies.Values["uid"]));
+                uid = Convert.ToInt32(DecryptParam(cookie.Values["uid"]));
             }
             catch (Exception exc)
             {
@@ -110,7 +110,6 @@ namespace GpsLocator
         public static string EncryptParam(string str)
         {
             string res = "";
-            string res2 = "";
 
             try
             {
@@ -126,8 +125,7 @@ namespace GpsLocator
 
                 while (i > -1)  //Pop items from the stream until stream is empty
                 {
-                    res2 = i.ToString("x2");
-                    res = res + res2;
+                    res = res + i.ToString("x2");
                     i = ms.ReadByte();
                 }
 
@@ -151,22 +149,22 @@ namespace GpsLocator
                 MemoryStream ms = new MemoryStream();
                 ms.Position = 0;
 
-                string tb;
+                string hexPair;
                 int bytecount;
 
-                byte[] scrz = new byte[1024];
+                byte[] cipher = new byte[1024];
 
                 for (bytecount = 0; bytecount < str.Length; bytecount += 2)
                 {
-                    tb = str.Substring(bytecount, 2);
-                    scrz[bytecount / 2] = Convert.ToByte(tb, 16);
+                    hexPair = str.Substring(bytecount, 2);
+                    cipher[bytecount / 2] = Convert.ToByte(hexPair, 16);
                 }
 
                 ms.Position = 0;
                 Aes aes = Aes.Create();
                 CryptoStream cs = new CryptoStream(ms, aes.CreateDecryptor(paramKey, paramIV), CryptoStreamMode.Write);
 
-                cs.Write(scrz, 0, bytecount / 2);
+                cs.Write(cipher, 0, bytecount / 2);
                 cs.FlushFinalBlock();
                 cs.Close();
                 

@@ -16,8 +16,9 @@ namespace GpsLocator.Data
     /// <summary>
     /// Static data access for accounts, rights, the login log, tabs and functions. Each call opens
     /// its own connection from the GpsDb connection string and closes it before returning. Every
-    /// error is passed to Log.Write and swallowed, including a missing GpsDb entry, because the
-    /// lookup sits inside the try. Callers then get an empty DataSet, an empty list, or no effect.
+    /// error is passed to Log.Write, including a missing GpsDb entry, because the lookup sits
+    /// inside the try. UserAdd, UserUpdate and UserDelete then throw it on; the other calls
+    /// swallow it, and their callers get an empty DataSet, an empty list, or no effect.
     /// </summary>
     public class App
     {
@@ -491,7 +492,6 @@ namespace GpsLocator.Data
         {
             SqlConnection conn = null;
 
-            DataSet ds = new DataSet();
             try
             {
                 conn = new SqlConnection(ConfigurationManager.ConnectionStrings["GpsDb"].ConnectionString);
@@ -533,7 +533,6 @@ namespace GpsLocator.Data
         {
             SqlConnection conn = null;
 
-            DataSet ds = new DataSet();
             try
             {
                 conn = new SqlConnection(ConfigurationManager.ConnectionStrings["GpsDb"].ConnectionString);
