@@ -10,9 +10,9 @@ public partial class _Default : System.Web.UI.Page
 {
 	protected void Page_Load(Object sender, EventArgs e)
 	{
-		if(Response.Cookies["GpsLocator"]!=null)
+		if(Response.Cookies[GpsLocator.Constants.COOKIE_NAME]!=null)
 		{
-			Response.Cookies["GpsLocator"].Values["uid"] = "";
+			Response.Cookies[GpsLocator.Constants.COOKIE_NAME].Values["uid"] = "";
 		}			
 		Session.Clear(); // Začínáme čistý štít.
 		Response.Redirect("Login.aspx");

@@ -12,9 +12,9 @@ public partial class Admin_Login : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
 		lError.Text="";
-		if(Response.Cookies["GpsLocator"]!=null)
+		if(Response.Cookies[GpsLocator.Constants.COOKIE_NAME]!=null)
 		{
-			Response.Cookies["GpsLocator"].Values["uid"] = "";
+			Response.Cookies[GpsLocator.Constants.COOKIE_NAME].Values["uid"] = "";
 		}			
 		Session.Clear(); // Začínáme čistý štít.
     }
@@ -51,7 +51,7 @@ public partial class Admin_Login : System.Web.UI.Page
 			GpsLocator.Data.App.UserLogAdd(userID, uLogin, "Success");
 			
 			// nastaveni cookie
-			HttpCookie mCookie = new HttpCookie("GpsLocator");
+			HttpCookie mCookie = new HttpCookie(GpsLocator.Constants.COOKIE_NAME);
 			mCookie.Values.Add("uid", GpsLocator.Security.EncryptParam(userID.ToString()));
 			mCookie.Expires = System.DateTime.Now.AddMonths(1);
 			Response.Cookies.Add(mCookie);

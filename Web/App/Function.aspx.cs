@@ -32,7 +32,7 @@ public partial class App_Function : System.Web.UI.Page
             // Edit form
             btnNewFunction.Visible = true;
 
-            DataRow row = GpsLocator.Data.App.Function(Request.QueryString["ID"].ToString());
+            DataRow row = GpsLocator.Data.App.Function(Request.QueryString["ID"]);
 
             if (row == null)
             {

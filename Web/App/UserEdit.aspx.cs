@@ -60,8 +60,8 @@ public partial class App_UserEdit : System.Web.UI.Page
 
     private string RenderFunctions()
     {
-        DataSet dsUsers = GpsLocator.Data.App.Functions();
-        DataTable dtUsers = dsUsers.Tables[0];
+        DataSet dsFunctions = GpsLocator.Data.App.Functions();
+        DataTable dtFunctions = dsFunctions.Tables[0];
         List<string> ListRights = new List<string>();
 
         if (Request.QueryString["id"] != null)
@@ -72,16 +72,16 @@ public partial class App_UserEdit : System.Web.UI.Page
         StringBuilder htmlTabs = new StringBuilder();
         htmlTabs.Append(@"<table cellpadding=""0"" cellspacing=""10"" border=""0"" style=""border: solid 1px #c0c0c0;"">");
         htmlTabs.Append("<tr valign=\"top\"><td class=\"tForm\" style=\"width:250px;\">");
-        int cols = (dtUsers.Rows.Count / 3) + 1;
-        for (int i = 0; i < dtUsers.Rows.Count; i++)
+        int cols = (dtFunctions.Rows.Count / 3) + 1;
+        for (int i = 0; i < dtFunctions.Rows.Count; i++)
         {
             if ((i > 0) && (i % cols == 0))
             {
                 htmlTabs.Append("</td><td class=\"tForm\" style=\"width:250px;\">");
             }
 
-            string functionId = HttpUtility.HtmlEncode(dtUsers.Rows[i]["FunctionID"].ToString());
-            if (ListRights.Contains(dtUsers.Rows[i]["FunctionID"].ToString()))
+            string functionId = HttpUtility.HtmlEncode(dtFunctions.Rows[i]["FunctionID"].ToString());
+            if (ListRights.Contains(dtFunctions.Rows[i]["FunctionID"].ToString()))
             {
                 htmlTabs.Append("<input type=\"checkbox\" checked=\"checked\" name=\"cbFunctions\" value=\"" + functionId + "\" />" + functionId + "<br />");
             }
@@ -112,7 +112,7 @@ public partial class App_UserEdit : System.Web.UI.Page
         u.LastName = tLastName.Text.Trim();
         u.EmailAddr = tEmailAddr.Text.Trim();
         u.DefaultTabID = int.Parse(ddlTabs.SelectedValue);
-        u.UserRights = Request.Form["cbFunctions"]; ;
+        u.UserRights = Request.Form["cbFunctions"];
         u.UserType = "A";
         u.UID = GpsLocator.Security.GetUID();
 

@@ -16,19 +16,19 @@ public partial class App_Default : System.Web.UI.Page
 
         ((App_Page)Page.Master).Section = "GpsTrack";
 
-        string url1 = "http://maps.google.cz/maps?f=q&source=s_q&hl=cs&geocode=&q=";
+        string mapUrl = "http://maps.google.cz/maps?f=q&source=s_q&hl=cs&geocode=&q=";
 
-        DataTable dt1 = GpsConections.ActualPosition();
+        DataTable dtPosition = GpsConections.ActualPosition();
 
         string position;
 
         try
         {
-            position = dt1.Rows[0]["Position"].ToString();
+            position = dtPosition.Rows[0]["Position"].ToString();
             // Spaces become '+' so the position forms a single query value, e.g. "50.1 14.4" gives
             // "q=50.1+14.4".
             position = position.Replace(' ', '+');
-            hlCurrentPosition.NavigateUrl = url1 + position;
+            hlCurrentPosition.NavigateUrl = mapUrl + position;
         }
         catch
         {
