@@ -35,8 +35,8 @@ namespace Telerik.Cms.Web.UI
             {
                 // A missing ViewState entry counts as true, so only an explicit false hides the
                 // Back button.
-                object obj2 = this.ViewState["AllowReturn"];
-                return ((obj2 == null) || ((bool)obj2));
+                object allowReturn = this.ViewState["AllowReturn"];
+                return ((allowReturn == null) || ((bool)allowReturn));
             }
             set
             {
@@ -92,10 +92,10 @@ namespace Telerik.Cms.Web.UI
         {
             get
             {
-                object obj2 = this.ViewState["StepType"];
-                if (obj2 != null)
+                object stepType = this.ViewState["StepType"];
+                if (stepType != null)
                 {
-                    return (WizardStepType)obj2;
+                    return (WizardStepType)stepType;
                 }
                 return WizardStepType.Auto;
             }
@@ -128,10 +128,10 @@ namespace Telerik.Cms.Web.UI
         {
             get
             {
-                string text1 = ((string)this.ViewState["Title"]);
-                if (text1 != null)
+                string title = (string)this.ViewState["Title"];
+                if (title != null)
                 {
-                    return text1;
+                    return title;
                 }
                 return String.Empty;
             }

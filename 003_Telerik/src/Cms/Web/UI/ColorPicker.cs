@@ -324,7 +324,7 @@ namespace Telerik.Cms.Web.UI
                 paletteContent.Append("<div id=\"colorpickerpalette\">");
                 paletteContent.Append("<ul>\n");
 
-                string[] createColorPallete = {
+                string[] paletteColors = {
                                                   "#ffff7f", "#80ff80", "#00ff80", 
                                                   "#80ffff", "#0080ff", "#ff80c0", 
                                                   "#ff80ff", "#ff0000", "#ffff00", 
@@ -347,7 +347,7 @@ namespace Telerik.Cms.Web.UI
                 // folder.
                 paletteContent.AppendFormat("<li><a href=\"#\" title=\"No Color\" style=\"background: transparent url('{0}/Nocolor.gif') -3px -3px;\">No Color</a></li>\n", this.GetResolvedSkinPath());
 
-                foreach (string color in createColorPallete)
+                foreach (string color in paletteColors)
                 {
                     // The hex string serves as title, background and link text. The text is pushed
                     // off screen by the negative text-indent in the styles above.

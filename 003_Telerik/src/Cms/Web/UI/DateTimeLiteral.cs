@@ -54,10 +54,9 @@ namespace Telerik.Cms.Web.UI
 
                 if (!String.IsNullOrEmpty(DateFormatString))
                 {
-                    DateTime date = Date;
                     // Uses the current culture. With "d" the output is the culture's short date
                     // pattern.
-                    return date.ToString(DateFormatString);
+                    return Date.ToString(DateFormatString);
                 }
                 return Date.ToString();
             }

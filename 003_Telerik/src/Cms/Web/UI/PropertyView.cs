@@ -378,8 +378,8 @@ namespace Telerik.Cms.Web.UI
 
                 for (int i = 0; i < valuesAsUnderlyingType.Length; i++)
                 {
-                    int num = (int)valuesAsUnderlyingType.GetValue(i);
-                    ListItem listItem = new ListItem(names[i], num.ToString());
+                    int value = (int)valuesAsUnderlyingType.GetValue(i);
+                    ListItem listItem = new ListItem(names[i], value.ToString());
                     if (names[i] == selectedValue)
                     {
                         listItem.Selected = true;
