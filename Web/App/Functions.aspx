@@ -3,7 +3,7 @@
   <p><asp:Button ID="btnNewFunction" runat="server" Text="Nová funkce" OnClick="btnNewFunction_Click" CausesValidation="false" /></p>
   <asp:GridView ID="gvMain" runat="server" AutoGenerateColumns="false" AllowPaging="true" PageSize="10" OnPageIndexChanging="dg_PageIndexChanging">
     <Columns>
-      <asp:TemplateField HeaderText="#"><ItemTemplate><%# x++ %></ItemTemplate></asp:TemplateField>
+      <asp:TemplateField HeaderText="#"><ItemTemplate><%# rowNumber++ %></ItemTemplate></asp:TemplateField>
       <asp:TemplateField HeaderText="Funkce"><ItemTemplate><a href="Function.aspx?ID=<%# HttpUtility.UrlEncode((string)Eval("FunctionID")) %>"><%# HttpUtility.HtmlEncode((string)Eval("FunctionID")) %></a></ItemTemplate></asp:TemplateField>
       <asp:BoundField DataField="Section" HeaderText="Sekce" />
       <asp:BoundField DataField="Description" HeaderText="Popis" />

@@ -12,7 +12,7 @@ using GpsLocator.Data;
 
 public partial class App_Functions : System.Web.UI.Page
 {
-    protected int x;
+    protected int rowNumber;
     protected int rowCount;
     
     protected void Page_Load(object sender, EventArgs e)
@@ -32,7 +32,7 @@ public partial class App_Functions : System.Web.UI.Page
         DataSet ds = GpsLocator.Data.App.Functions();
 
         rowCount = ds.Tables[0].Rows.Count;
-        x = (gvMain.PageIndex * this.gvMain.PageSize) + 1;
+        rowNumber = (gvMain.PageIndex * this.gvMain.PageSize) + 1;
 
         gvMain.DataSource = ds.Tables[0];
         gvMain.DataBind();

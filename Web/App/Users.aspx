@@ -5,7 +5,7 @@
   <asp:Literal ID="lMsg" runat="server" Visible="false" />
   <asp:GridView ID="dg" runat="server" AutoGenerateColumns="false" AllowPaging="true" PageSize="10" OnPageIndexChanging="dg_PageIndexChanging">
     <Columns>
-      <asp:TemplateField HeaderText="#"><ItemTemplate><%# x++ %></ItemTemplate></asp:TemplateField>
+      <asp:TemplateField HeaderText="#"><ItemTemplate><%# rowNumber++ %></ItemTemplate></asp:TemplateField>
       <asp:BoundField DataField="Login" HeaderText="Login" />
       <asp:BoundField DataField="FirstName" HeaderText="Jméno" />
       <asp:BoundField DataField="LastName" HeaderText="Příjmení" />

@@ -11,7 +11,7 @@ using GpsLocator;
 public partial class App_Users : System.Web.UI.Page
 {
     protected int rowCount;
-    protected int x;
+    protected int rowNumber;
 
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -45,11 +45,11 @@ public partial class App_Users : System.Web.UI.Page
     {
         DataTable dt = GpsLocator.Data.App.Users("A").Tables[0];
         rowCount = dt.Rows.Count;
-        this.x = (this.dg.PageIndex * this.dg.PageSize) + 1;
+        this.rowNumber = (this.dg.PageIndex * this.dg.PageSize) + 1;
 
         if (rowCount == 0) // NO DATA FOUND
         {
-            this.x = 0;
+            this.rowNumber = 0;
             this.lMsg.Text = @"<p class=""pMsg""><b>(!)</b> Hledanému textu <b>" + HttpUtility.HtmlEncode(tName.Text.Trim()) + "</b> neodpovídají žádné záznamy! Zkuste použít znak % pro fultextové vyhledávání.</p>";
             this.lMsg.Visible = true;
         }

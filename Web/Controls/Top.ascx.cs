@@ -54,7 +54,6 @@ public partial class Controls_Top : System.Web.UI.UserControl
     private string RenderTabs()
     {
         StringBuilder sb = new StringBuilder();
-        string script = Request.ServerVariables["SCRIPT_NAME"].ToLower();
 
         // Stays 0 when no row's Section equals the Section property, so no tab is drawn selected
         // and the link row is empty unless some TabID is 0.

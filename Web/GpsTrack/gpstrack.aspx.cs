@@ -40,8 +40,6 @@ public partial class App_Default : System.Web.UI.Page
 
         DataTable dt = GpsConections.GetTrace(intUserID, 0);
 
-        string navigate_url = String.Empty;
-
         try
         {
             string trace;
@@ -52,8 +50,6 @@ public partial class App_Default : System.Web.UI.Page
 
                 // Each trace row is shown as comma-separated values, one per line.
                 trace = trace.Replace(' ', ',');
-
-                navigate_url = navigate_url + trace + "\n";
 
                 tracedata.Value = tracedata.Value + trace + "\n";
             }
