@@ -591,7 +591,7 @@ namespace Telerik.Cms.Web.UI
                 url = url.Split(new char[] { '?' }, StringSplitOptions.RemoveEmptyEntries)[0];
             }
 
-            return url = url + "?" + PageUrlKey + "=" + index;
+            return url + "?" + PageUrlKey + "=" + index;
         }
 
         #endregion
@@ -671,7 +671,7 @@ namespace Telerik.Cms.Web.UI
             }
             else if (ListItemType.Footer == e.Item.ItemType)
             {
-                Control controlNextPage = (Control)e.Item.FindControl("NextPage");
+                Control controlNextPage = e.Item.FindControl("NextPage");
                 if (controlNextPage != null)
                 {
                     // Hidden on the last page, and also when the pager has no pages.
@@ -723,7 +723,7 @@ namespace Telerik.Cms.Web.UI
 
                     if (hpPage.Visible)
                     {
-                        int page = this.selectedPage - 1; ;
+                        int page = this.selectedPage - 1;
                         hpPage.NavigateUrl = GetPageUrl(page);
                     }
                 }

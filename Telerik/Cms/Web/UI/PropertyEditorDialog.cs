@@ -331,7 +331,7 @@ namespace Telerik.Cms.Web.UI
                 HtmlLink link = new HtmlLink();
                 link.Attributes.Add("rel", "Stylesheet");
                 link.Attributes.Add("type", "text/css");
-                link.Href = "~/Sitefinity/Admin/Themes/Default/PropertyDlg.css"; ;
+                link.Href = "~/Sitefinity/Admin/Themes/Default/PropertyDlg.css";
                 // Requires a server-side head element, since Page.Header is used directly. One
                 // link is added per PreRender of each dialog instance.
                 this.Page.Header.Controls.Add(link);
