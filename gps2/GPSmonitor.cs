@@ -31,7 +31,7 @@ namespace gps2
 
 		private CheckBox cbSend;
 
-		private CheckBox checkBox1;
+		private CheckBox cbMonitor;
 
 		private Label lblError;
 
@@ -88,7 +88,7 @@ namespace gps2
 			lblPosition = new System.Windows.Forms.Label();
 			lblUser = new System.Windows.Forms.Label();
 			cbSend = new System.Windows.Forms.CheckBox();
-			checkBox1 = new System.Windows.Forms.CheckBox();
+			cbMonitor = new System.Windows.Forms.CheckBox();
 			lblError = new System.Windows.Forms.Label();
 			lblID = new System.Windows.Forms.Label();
 			miRoads = new System.Windows.Forms.MenuItem();
@@ -130,11 +130,11 @@ namespace gps2
 			cbSend.Size = new System.Drawing.Size(80, 30);
 			cbSend.TabIndex = 4;
 			cbSend.Text = "Cesta";
-			checkBox1.Location = new System.Drawing.Point(89, 65);
-			checkBox1.Name = "checkBox1";
-			checkBox1.Size = new System.Drawing.Size(139, 30);
-			checkBox1.TabIndex = 5;
-			checkBox1.Text = "Monitorování";
+			cbMonitor.Location = new System.Drawing.Point(89, 65);
+			cbMonitor.Name = "cbMonitor";
+			cbMonitor.Size = new System.Drawing.Size(139, 30);
+			cbMonitor.TabIndex = 5;
+			cbMonitor.Text = "Monitorování";
 			lblError.Location = new System.Drawing.Point(3, 94);
 			lblError.Name = "lblError";
 			lblError.Size = new System.Drawing.Size(207, 30);
@@ -150,7 +150,7 @@ namespace gps2
 			base.ClientSize = new System.Drawing.Size(240, 266);
 			base.Controls.Add(lblID);
 			base.Controls.Add(lblError);
-			base.Controls.Add(checkBox1);
+			base.Controls.Add(cbMonitor);
 			base.Controls.Add(cbSend);
 			base.Controls.Add(lblUser);
 			base.Controls.Add(lblPosition);

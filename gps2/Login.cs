@@ -13,9 +13,9 @@ namespace gps2
 
 		private Label lblUser;
 
-		private MenuItem menuItem1;
+		private MenuItem miLogin;
 
-		private MenuItem menuItem2;
+		private MenuItem miOffline;
 
 		private TextBox tbUser;
 
@@ -30,7 +30,7 @@ namespace gps2
 			InitializeComponent();
 		}
 
-		private void menuItem2_Click(object sender, EventArgs e)
+		private void miOffline_Click(object sender, EventArgs e)
 		{
 			// Offline mode sets UserID to 0, which sends positions to tracker.txt and disables
 			// Upload.
@@ -38,7 +38,7 @@ namespace gps2
 			Close();
 		}
 
-		private void menuItem1_Click(object sender, EventArgs e)
+		private void miLogin_Click(object sender, EventArgs e)
 		{
 			tbUser.Enabled = false;
 			tbPass.Enabled = false;
@@ -85,20 +85,20 @@ namespace gps2
 		private void InitializeComponent()
 		{
 			mainMenu1 = new System.Windows.Forms.MainMenu();
-			menuItem1 = new System.Windows.Forms.MenuItem();
-			menuItem2 = new System.Windows.Forms.MenuItem();
+			miLogin = new System.Windows.Forms.MenuItem();
+			miOffline = new System.Windows.Forms.MenuItem();
 			lblUser = new System.Windows.Forms.Label();
 			tbUser = new System.Windows.Forms.TextBox();
 			lblPassword = new System.Windows.Forms.Label();
 			tbPass = new System.Windows.Forms.TextBox();
 			lblError = new System.Windows.Forms.Label();
 			base.SuspendLayout();
-			mainMenu1.MenuItems.Add(menuItem1);
-			mainMenu1.MenuItems.Add(menuItem2);
-			menuItem1.Text = "Login";
-			menuItem1.Click += new System.EventHandler(menuItem1_Click);
-			menuItem2.Text = "Offline mode";
-			menuItem2.Click += new System.EventHandler(menuItem2_Click);
+			mainMenu1.MenuItems.Add(miLogin);
+			mainMenu1.MenuItems.Add(miOffline);
+			miLogin.Text = "Login";
+			miLogin.Click += new System.EventHandler(miLogin_Click);
+			miOffline.Text = "Offline mode";
+			miOffline.Click += new System.EventHandler(miOffline_Click);
 			lblUser.Location = new System.Drawing.Point(3, 0);
 			lblUser.Name = "lblUser";
 			lblUser.Size = new System.Drawing.Size(73, 30);

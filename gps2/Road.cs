@@ -16,9 +16,9 @@ namespace gps2
 
 		private MainMenu mainMenu1;
 
-		private MenuItem menuItem1;
+		private MenuItem miSelect;
 
-		private MenuItem menuItem2;
+		private MenuItem miAddRoad;
 
 		private Label lblRoads;
 
@@ -37,8 +37,8 @@ namespace gps2
 			if (User.UserID == 0)
 			{
 				lblError.Text = "Nejste přihlášen.";
-				menuItem1.Enabled = false;
-				menuItem2.Enabled = false;
+				miSelect.Enabled = false;
+				miAddRoad.Enabled = false;
 				return;
 			}
 			LoadRoads();
@@ -63,7 +63,7 @@ namespace gps2
 		/// <summary>
 		/// Keeps the chosen road as the active one and closes the form.
 		/// </summary>
-		private void menuItem1_Click(object sender, EventArgs e)
+		private void miSelect_Click(object sender, EventArgs e)
 		{
 			if (lbRoads.SelectedValue == null)
 			{
@@ -77,7 +77,7 @@ namespace gps2
 		/// <summary>
 		/// Adds a road with the typed destination and lists the roads again.
 		/// </summary>
-		private void menuItem2_Click(object sender, EventArgs e)
+		private void miAddRoad_Click(object sender, EventArgs e)
 		{
 			try
 			{
@@ -104,20 +104,20 @@ namespace gps2
 		private void InitializeComponent()
 		{
 			mainMenu1 = new System.Windows.Forms.MainMenu();
-			menuItem1 = new System.Windows.Forms.MenuItem();
-			menuItem2 = new System.Windows.Forms.MenuItem();
+			miSelect = new System.Windows.Forms.MenuItem();
+			miAddRoad = new System.Windows.Forms.MenuItem();
 			lblRoads = new System.Windows.Forms.Label();
 			lbRoads = new System.Windows.Forms.ListBox();
 			lblCil = new System.Windows.Forms.Label();
 			tbCil = new System.Windows.Forms.TextBox();
 			lblError = new System.Windows.Forms.Label();
 			base.SuspendLayout();
-			mainMenu1.MenuItems.Add(menuItem1);
-			mainMenu1.MenuItems.Add(menuItem2);
-			menuItem1.Text = "Vybrat";
-			menuItem1.Click += new System.EventHandler(menuItem1_Click);
-			menuItem2.Text = "Nová trasa";
-			menuItem2.Click += new System.EventHandler(menuItem2_Click);
+			mainMenu1.MenuItems.Add(miSelect);
+			mainMenu1.MenuItems.Add(miAddRoad);
+			miSelect.Text = "Vybrat";
+			miSelect.Click += new System.EventHandler(miSelect_Click);
+			miAddRoad.Text = "Nová trasa";
+			miAddRoad.Click += new System.EventHandler(miAddRoad_Click);
 			lblRoads.Location = new System.Drawing.Point(3, 0);
 			lblRoads.Name = "lblRoads";
 			lblRoads.Size = new System.Drawing.Size(233, 20);

@@ -20,9 +20,9 @@ namespace gps2
 
 		private MainMenu mainMenu1;
 
-		private MenuItem menuItem1;
+		private MenuItem miUpload;
 
-		private MenuItem menuItem2;
+		private MenuItem miBack;
 
 		private Label lblWarning;
 
@@ -35,16 +35,16 @@ namespace gps2
 			if (User.UserID == 0)
 			{
 				lblError.Text = "Nejste přihlášen.";
-				menuItem1.Enabled = false;
+				miUpload.Enabled = false;
 			}
 		}
 
-		private void menuItem2_Click(object sender, EventArgs e)
+		private void miBack_Click(object sender, EventArgs e)
 		{
 			Close();
 		}
 
-		private void menuItem1_Click(object sender, EventArgs e)
+		private void miUpload_Click(object sender, EventArgs e)
 		{
 			string position;
 			string date;
@@ -90,17 +90,17 @@ namespace gps2
 		private void InitializeComponent()
 		{
 			mainMenu1 = new System.Windows.Forms.MainMenu();
-			menuItem1 = new System.Windows.Forms.MenuItem();
-			menuItem2 = new System.Windows.Forms.MenuItem();
+			miUpload = new System.Windows.Forms.MenuItem();
+			miBack = new System.Windows.Forms.MenuItem();
 			lblWarning = new System.Windows.Forms.Label();
 			lblError = new System.Windows.Forms.Label();
 			base.SuspendLayout();
-			mainMenu1.MenuItems.Add(menuItem1);
-			mainMenu1.MenuItems.Add(menuItem2);
-			menuItem1.Text = "Nahraj";
-			menuItem1.Click += new System.EventHandler(menuItem1_Click);
-			menuItem2.Text = "Zpět";
-			menuItem2.Click += new System.EventHandler(menuItem2_Click);
+			mainMenu1.MenuItems.Add(miUpload);
+			mainMenu1.MenuItems.Add(miBack);
+			miUpload.Text = "Nahraj";
+			miUpload.Click += new System.EventHandler(miUpload_Click);
+			miBack.Text = "Zpět";
+			miBack.Click += new System.EventHandler(miBack_Click);
 			lblWarning.Location = new System.Drawing.Point(0, 0);
 			lblWarning.Name = "lblWarning";
 			lblWarning.Size = new System.Drawing.Size(237, 76);

@@ -181,17 +181,17 @@ namespace GpsTracker.Tests
                 host.Click(host.Form, "miLogin");
                 Login login = host.Opened<Login>();
                 host.Do(() => { ((TextBox)FormHost.Field(login, "tbUser")).Text = "tracker"; ((TextBox)FormHost.Field(login, "tbPass")).Text = "wrong"; });
-                host.Click(login, "menuItem1");
+                host.Click(login, "miLogin");
                 Assert.Equal("Špatné uživatelské jméno nebo heslo", host.Do(() => ((Label)FormHost.Field(login, "lblError")).Text));
                 Assert.Equal(0, UserID.GetValue(null));
 
                 host.Do(() => ((TextBox)FormHost.Field(login, "tbPass")).Text = "tracker");
-                host.Click(login, "menuItem1");
+                host.Click(login, "miLogin");
                 Assert.Equal(2, UserID.GetValue(null));
                 Assert.True(host.Do(() => login.IsDisposed || !login.Visible));
 
                 host.Click(host.Form, "miLogin");
-                host.Click(host.Opened<Login>(), "menuItem2");
+                host.Click(host.Opened<Login>(), "miOffline");
                 Assert.Equal(0, UserID.GetValue(null));
 
                 // The service down: the error is shown and the user may try again.
@@ -201,7 +201,7 @@ namespace GpsTracker.Tests
                 {
                     host.Click(host.Form, "miLogin");
                     login = host.Opened<Login>();
-                    host.Click(login, "menuItem1");
+                    host.Click(login, "miLogin");
                     Assert.Equal("Server není dostupný", host.Do(() => ((Label)FormHost.Field(login, "lblError")).Text));
                     Assert.True(host.Do(() => ((TextBox)FormHost.Field(login, "tbUser")).Enabled));
                 }
@@ -260,7 +260,7 @@ namespace GpsTracker.Tests
             {
                 host.Click(host.Form, "miUpload");
                 Upload offline = host.Opened<Upload>();
-                Assert.False(host.Do(() => ((MenuItem)FormHost.Field(offline, "menuItem1")).Enabled));
+                Assert.False(host.Do(() => ((MenuItem)FormHost.Field(offline, "miUpload")).Enabled));
                 Assert.Equal("Nejste přihlášen.", host.Do(() => ((Label)FormHost.Field(offline, "lblError")).Text));
 
                 DeletePositions();
@@ -269,10 +269,10 @@ namespace GpsTracker.Tests
                 UserID.SetValue(null, new gps2.cz.lornenor.gps.Service1().CheckLogin("tracker", "tracker"));
                 host.Click(host.Form, "miUpload");
                 Upload upload = host.Opened<Upload>();
-                host.Click(upload, "menuItem1");
+                host.Click(upload, "miUpload");
                 Assert.Equal("dobre: 0 spatne: 0", host.Do(() => ((Label)FormHost.Field(upload, "lblError")).Text));
                 File.WriteAllLines("tracker.txt", new[] { "45.2 13.2", second.ToString(), "45.1 13.1", first.ToString() });
-                host.Click(upload, "menuItem1");
+                host.Click(upload, "miUpload");
                 Assert.Equal("dobre: 2 spatne: 0", host.Do(() => ((Label)FormHost.Field(upload, "lblError")).Text));
                 Assert.Equal("45.1,13.1\n45.2,13.2", Track());
             }
@@ -292,7 +292,7 @@ namespace GpsTracker.Tests
                 host.Click(host.Form, "miRoads");
                 Road road = host.Opened<Road>();
                 host.Do(() => ((TextBox)FormHost.Field(road, "tbCil")).Text = destination);
-                host.Click(road, "menuItem2");
+                host.Click(road, "miAddRoad");
                 ListBox roads = (ListBox)FormHost.Field(road, "lbRoads");
                 int id = host.Do(() =>
                 {
@@ -300,7 +300,7 @@ namespace GpsTracker.Tests
                     roads.SelectedItem = row;
                     return Convert.ToInt32(row["RoadID"]);
                 });
-                host.Click(road, "menuItem1");
+                host.Click(road, "miSelect");
                 Assert.Equal(id, ActiveRoad.GetValue(null));
             }
         }
